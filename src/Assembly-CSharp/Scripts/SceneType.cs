@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum SceneType {
+	Main,
+	Level,
+	Play,
+	Fish,
+}
