@@ -199,7 +199,7 @@ public class PanelManager : MonoBehaviour {
             }
             else
             {
-                if (SceneManager.instance.nowScene == SceneType.Home)
+                if (SceneManager.instance.nowScene == SceneType.Main)
                 {
                     AudioManager.instance.PlaySound(SoundName.ButtonClick);
                     EnterPanel(PanelType.Pause);

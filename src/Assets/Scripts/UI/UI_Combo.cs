@@ -83,7 +83,7 @@ public class UI_Combo : MonoBehaviour {
             numImage[1].sprite = numSprite[comboValue % 10];
             if (comboValue <= 45 && comboValue % 5 == 0)
             {
-                AudioManager.instance.PlaySound(SoundName.appreciate + (comboValue - 10) / 5);
+                AudioManager.instance.PlaySound(SoundName.good1 + (comboValue - 10) / 5);
             }
         }
         else
