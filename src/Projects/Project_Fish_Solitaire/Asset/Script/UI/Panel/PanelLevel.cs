@@ -258,7 +258,7 @@ public class PanelLevel : PanelBase
 		
 		TextAsset targetMap = (TextAsset)Resources.Load("Map/" + path);
 		XmlDocument document = new XmlDocument();
-		string value = EncryptData.DecryptString (targetMap.text,"YOUR_MAP_KEY");
+		string value = EncryptData.DecryptString (targetMap.text,"CHANGEME");
 		document.LoadXml (value);
 		XmlNode node = document.SelectSingleNode("LevelData");
 		XmlNode targetScore = node.SelectSingleNode("targetScore");
