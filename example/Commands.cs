@@ -170,13 +170,9 @@ namespace Example
         static Vector3? ClickTarget(string name)
         {
             var gm = GameManagerInstance();
-            if (gm != null && (name == "save" || name == "used") && Get(gm, name + "Pos") is Vector3 v) return v;
-            if (gm != null && name == "hand")
-            {
-                var top = HandTop(gm);
-                if (top != null) return top.transform.position;
-                if (Get(gm, "handPos") is Vector3 h) return h;
-            }
+            if (gm != null && name == "save") return gm.savePos;
+            if (gm != null && name == "used") return gm.usedPos;
+            if (gm != null && name == "hand") return gm.handCardList.Count > 0 ? gm.handCardList[gm.handCardList.Count - 1].transform.position : gm.handPos;
             var go = FindAll(name).FirstOrDefault(o => o.activeInHierarchy);
             return go == null ? (Vector3?)null : go.transform.position;
         }
@@ -215,7 +211,7 @@ namespace Example
             if (m.Success)
             {
                 int n = int.Parse(m.Groups[1].Value);
-                var buttons = objects.Select(o => o.GetComponent<LevelButton>()).Where(b => b != null && (int)Get(b, "index") == n).Select(b => b.gameObject).ToList();
+                var buttons = objects.Select(o => o.GetComponent<LevelButton>()).Where(b => b != null && b.index == n).Select(b => b.gameObject).ToList();
                 if (buttons.Count > 0) return Showing(buttons);
             }
             string[] parts = name.Trim('/').Split('/');
@@ -260,33 +256,10 @@ namespace Example
 
         // ---------------------------------------------------------------- what the player sees
 
-        static object GameManagerInstance()
+        static GameManager GameManagerInstance()
         {
-            var t = T("GameManager");
-            var gm = t == null ? null : Get(t, "instance") as MonoBehaviour;
+            var gm = GameManager.instance;
             return gm != null && gm.gameObject.activeInHierarchy ? gm : null;
-        }
-
-        static GameObject HandTop(object gm)
-        {
-            foreach (var name in new[] { "handCardList", "handCards", "handList", "handCardStack" })
-            {
-                var v = Get(gm, name);
-                if (v is IEnumerable e)
-                {
-                    GameObject last = null;
-                    bool stack = v.GetType().Name.StartsWith("Stack");
-                    foreach (var item in e)
-                    {
-                        var go = item as GameObject ?? (item as Component)?.gameObject;
-                        if (go == null) continue;
-                        if (stack) return go;
-                        last = go;
-                    }
-                    return last;
-                }
-            }
-            return null;
         }
 
         static string ActivePanels()
@@ -302,10 +275,10 @@ namespace Example
             return open.Count == 0 ? "none" : string.Join(", ", open);
         }
 
-        static string CardName(Component card)
+        static string CardName(Card card)
         {
             if (card == null) return "-";
-            int value = (int)Get(card, "cardValue");
+            int value = card.cardValue;
             return value == 100 ? "Joker" : value >= 0 && value < 13 ? new[] { "A", "2", "3", "4", "5", "6", "7", "8", "9", "10", "J", "Q", "K" }[value] : value.ToString();
         }
 
@@ -313,27 +286,24 @@ namespace Example
         static string CardAlias(GameObject go)
         {
             var gm = GameManagerInstance();
-            var table = gm == null ? null : Get(gm, "tableCardList") as IList;
-            if (table == null || !table.Contains(go)) return null;
-            var card = CompOf(go, T("Card"));
-            return "c" + Get(card, "x") + "." + Get(card, "y") + "." + Get(card, "z");
+            if (gm == null || !gm.tableCardList.Contains(go)) return null;
+            var card = go.GetComponent<Card>();
+            return "c" + card.x + "." + card.y + "." + card.z;
         }
 
         static string CardLine(GameObject go)
         {
-            var card = CompOf(go, T("Card"));
-            string type = Get(card, "cardType").ToString();
+            var card = go.GetComponent<Card>();
             var marks = new List<string>();
-            if ((bool)Get(card, "isGold")) marks.Add("gold");
-            if ((bool)Get(card, "isBlue")) marks.Add("blue");
-            object special = Get(card, "specialValue");
-            string obstacle = "";
-            if (type == "UpDown") obstacle += (Get(card, "upDownValue") is int ud && ud == 1 ? " down" : " up");
-            foreach (var flag in new[] { "isbandage", "isKey", "isLock", "isMoss", "isVine", "isChain", "isKelp", "isLeaf", "isMossUpDown", "isVineUpDown" })
-                if (Get(card, flag) is bool b && b)
-                    obstacle += " " + flag.Substring(2).ToLowerInvariant() + (flag == "isKey" || flag == "isLock" ? "#" + special : flag == "isChain" || flag == "isKelp" ? " " + special : "");
+            if (card.isGold) marks.Add("gold");
+            if (card.isBlue) marks.Add("blue");
+            string obstacle = card.cardType == CardType.UpDown ? (card.upDownValue == 1 ? " down" : " up") : "";
+            var flags = new Dictionary<string, bool> { { "bandage", card.isbandage }, { "key#", card.isKey }, { "lock#", card.isLock }, { "moss", card.isMoss },
+                { "vine", card.isVine }, { "chain ", card.isChain }, { "kelp ", card.isKelp }, { "leaf", card.isLeaf }, { "mossupdown", card.isMossUpDown }, { "vineupdown", card.isVineUpDown } };
+            foreach (var kv in flags)
+                if (kv.Value) obstacle += " " + kv.Key + (kv.Key.EndsWith("#") || kv.Key.EndsWith(" ") ? card.specialValue.ToString() : "");
             return string.Format("    {0,-8} {1,-5} {2,-4} {3,-7}{4}{5}", CardAlias(go), CardName(card),
-                (bool)Get(card, "isBack") ? "down" : "up", (bool)Get(card, "isPressed") ? "covered" : "free",
+                card.isBack ? "down" : "up", card.isPressed ? "covered" : "free",
                 obstacle, marks.Count > 0 ? " [" + string.Join(",", marks) + "]" : "");
         }
 
@@ -343,8 +313,8 @@ namespace Example
             var s = new Dictionary<string, string>();
             var sm = SceneManager.instance;
             if (sm == null) return s;
-            s["scene"] = Get(sm, "nowScene").ToString();
-            var stack = PanelManager.instance == null ? null : Get(PanelManager.instance, "panelStack") as Stack<PanelBase>;
+            s["scene"] = sm.nowScene.ToString();
+            var stack = PanelManager.instance == null ? null : PanelManager.instance.panelStack;
             s["panel"] = stack == null || stack.Count == 0 ? "none" : stack.Peek().gameObject.name;
             s["showing"] = ActivePanels();
             s["gold"] = DataManager.GetGoldCount().ToString();
@@ -360,7 +330,7 @@ namespace Example
             var lbm = Everything().FirstOrDefault(o => o.GetComponent<LevelButtonManager>() != null);
             if (lbm != null && lbm.activeInHierarchy)
             {
-                var shown = lbm.GetComponentsInChildren<LevelButton>().Select(b => (int)Get(b, "index")).Where(i => i > 0).OrderBy(i => i).ToList();
+                var shown = lbm.GetComponentsInChildren<LevelButton>().Select(b => b.index).Where(i => i > 0).OrderBy(i => i).ToList();
                 if (shown.Count > 0) s["map"] = "levels " + shown.First() + "-" + shown.Last();
             }
             var puzzle = PanelManager.instance == null ? null : PanelManager.instance.transform.Find("Puzzle");
@@ -380,14 +350,12 @@ namespace Example
             var gm = GameManagerInstance();
             if (gm != null && s["scene"] == "Play")
             {
-                s["score"] = Get(gm, "currentScore")?.ToString();
+                s["score"] = gm.currentScore.ToString();
                 var ui = GameUIManager.instance;
                 if (ui != null && ui.handCardCount != null) s["hand"] = ui.handCardCount.handCount.text;
-                var used = Get(gm, "usedCardList") as Stack<GameObject>;
-                s["used"] = used == null || used.Count == 0 ? "-" : CardName(CompOf(used.Peek(), T("Card")));
-                var table = (Get(gm, "tableCardList") as IEnumerable)?.Cast<GameObject>().Where(g => g != null).ToList();
-                if (table != null) s["table"] = table.Count + " (" + table.Count(g => !(bool)Get(CompOf(g, T("Card")), "isPressed")) + " free)";
-                s["over"] = Get(gm, "isGameOver")?.ToString();
+                s["used"] = gm.usedCardList.Count == 0 ? "-" : CardName(gm.usedCardList.Peek().GetComponent<Card>());
+                s["table"] = gm.tableCardList.Count + " (" + gm.tableCardList.Count(g => !g.GetComponent<Card>().isPressed) + " free)";
+                s["over"] = gm.isGameOver.ToString();
             }
             if (s["scene"] == "Fish" && FishSpawn.instance != null) s["fish"] = FishSpawn.instance.fishCount.text;
             return s;
@@ -418,11 +386,10 @@ namespace Example
                 sb.AppendLine("    " + PathOf(go) + " = " + text.text.Replace("\n", " "));
             }
             var gm = GameManagerInstance();
-            if (gm != null && Get(SceneManager.instance, "nowScene").ToString() == "Play")
+            if (gm != null && SceneManager.instance.nowScene == SceneType.Play)
             {
                 sb.AppendLine("  table (name, value, face, free/covered, obstacle):");
-                var table = (Get(gm, "tableCardList") as IEnumerable)?.Cast<GameObject>().Where(g => g != null);
-                if (table != null) foreach (var go in table) sb.AppendLine(CardLine(go));
+                foreach (var go in gm.tableCardList) sb.AppendLine(CardLine(go));
             }
             if (FishSpawn.instance != null && FishSpawn.instance.gameObject.activeInHierarchy)
             {

@@ -91,20 +91,13 @@ namespace Example
             PlayerLoop.Reset();
             string map = Path.GetFullPath(Path.Combine(Application.dataPath, "../Map"));
             string outDir = Path.Combine(Application.dataPath, "Assets/Resources/Map");
-            int levels = LevelButtonManager.levelCount;
-            for (int i = 1; i <= levels; i++)
-                if (!File.Exists(Path.Combine(map, "Level" + i.ToString("D3") + ".xml")))
-                {
-                    Console.WriteLine("encrypt: " + Path.Combine(map, "Level" + i.ToString("D3") + ".xml") + " missing; level files not encrypted");
-                    return true;
-                }
             Directory.CreateDirectory(outDir);
             new GameObject("EncryptData").AddComponent<EncryptData>();
             PlayerLoop.Begin();
             PlayerLoop.Step();
             foreach (var e in PlayerLoop.Errors) Console.Error.WriteLine("encrypt: " + e);
             if (PlayerLoop.Errors.Count > 0) return false;
-            Console.WriteLine("encrypt: " + levels + " levels -> " + Path.GetFullPath(outDir));
+            Console.WriteLine("encrypt: " + LevelButtonManager.levelCount + " levels -> " + Path.GetFullPath(outDir));
             return true;
         }
 
@@ -247,18 +240,11 @@ namespace Example
 
             // Play scene: the game, its UI, the tips
             var play = New("PlayScene", null, typeof(Canvas), typeof(UI_PlaySceneAni));
-            var gameManager = T("GameManager");
-            if (gameManager != null)
-            {
-                var gm = New("GameManager", play, gameManager);
-                var gmScript = CompOf(gm, gameManager);
-                // the save slot: a collider at savePos, behind the cards
-                var slot = New("SaveSlot", gm, typeof(Image), typeof(BoxCollider));
-                Vector3 savePos = Get(gmScript, "savePos") is Vector3 v ? v : Vector3.zero;
-                slot.transform.position = savePos + new Vector3(0, 0, 1);
-                var saveField = FieldOf(gameManager, "saveSlot");
-                if (saveField != null) saveField.SetValue(gmScript, slot.GetComponent<BoxCollider>());
-            }
+            var gm = New("GameManager", play, typeof(GameManager));
+            // the save slot: a collider at savePos, behind the cards
+            var slot = New("SaveSlot", gm, typeof(Image), typeof(BoxCollider));
+            slot.transform.position = gm.GetComponent<GameManager>().savePos + new Vector3(0, 0, 1);
+            gm.GetComponent<GameManager>().saveSlot = slot.GetComponent<BoxCollider>();
             New("GameUIManager", play, typeof(GameUIManager));
             New("TipManager", play, typeof(TipManager));
             New("StartTip", play, typeof(StartTip));
@@ -375,9 +361,7 @@ namespace Example
 
         static bool IsCardPrefab(Type owner, FieldInfo f)
         {
-            return owner.Name == "GameManager" && (f.FieldType == typeof(GameObject) || f.FieldType.Name == "Card")
-                && f.Name.IndexOf("card", StringComparison.OrdinalIgnoreCase) >= 0
-                && f.Name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0;
+            return owner == typeof(GameManager) && f.Name == "cardPrefab";
         }
 
         static string Key(Type owner, string field)
@@ -473,7 +457,7 @@ namespace Example
         // The card prefab: Card.SetCard takes GetComponentsInChildren<SpriteRenderer>()[0..6] in this order.
         static void BuildCard(GameObject go)
         {
-            Add(go, T("Card"));
+            Add(go, typeof(Card));
             Add(go, typeof(BoxCollider));
             foreach (var part in new[] { "bottomEffect", "bottomKnife", "bottom", "mid", "top", "topKnife", "topEffect" })
                 New(part, go, typeof(SpriteRenderer));
