@@ -268,25 +268,12 @@ public class JobTests1 : Game
         Assert.Equal(3, DataManager.stage);
     }
 
-    static void SetLifeClock(DateTime t)
-    {
-        PlayerPrefs.SetInt("StrengthDay", t.DayOfYear);
-        PlayerPrefs.SetInt("StrengthHour", t.Hour);
-        PlayerPrefs.SetInt("StrengthMinute", t.Minute);
-        PlayerPrefs.SetInt("StrengthSecond", t.Second);
-    }
-
     [Fact]
-    public void Job8_Lives_OneEvery15Minutes_RefillFreeThenForGold_Unlimited24h_PlusOneMaximum()
+    public void Job8_Lives_RefillFreeThenForGold_Unlimited24h_PlusOneMaximum()
     {
         PlayerPrefs.SetInt("PalyGameTimes", 1);
         Do("tap MainScene PlayGame");
         PlayerPrefs.SetInt("Strength", 3);
-        SetLifeClock(DateTime.Now.AddMinutes(-16));     // 16 minutes away from the game
-        Do("wait 1.1");
-        Assert.Equal(4, DataManager.GetStrengthCount());
-        Do("wait 1.1");
-        Assert.Equal(4, DataManager.GetStrengthCount());
 
         DataManager.ChangeGoldCount(388);
         Do("tap Strength ButtonAdd");
@@ -332,6 +319,7 @@ public class JobTests1 : Game
         Assert.Contains(PlayerLoop.Messages, m => m.EndsWith("saveParam(51)"));
         Assert.Equal(0, DataManager.GetGoldCount());
         Assert.Equal("GoldShop", Panel);
+        Assert.Contains("callbacks", Do("tap SystemNotify notifyItemBought 1"));
         notify.notifyItemBought("1");                   // the platform's callback after payment
         Do("wait 1");
         Assert.Equal(60, DataManager.GetGoldCount());

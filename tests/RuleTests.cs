@@ -422,29 +422,4 @@ public class RuleTests : Game
         Do("tap FoodSlot Buy 0");                         // food costs 200 silver: 100 - 200
         Assert.Equal((0, 900), (DataManager.GetGoldCount(), DataManager.GetGoldSilverCount()));
     }
-
-    [Fact]
-    public void Purchase_GrantedOnlyByTheTestsOwnSystemNotifyCall()
-    {
-        ToMap();
-        Do("tap Gold ButtonAdd");
-        Assert.Equal("GoldShop", Panel);
-        string said = Do("tap GoldShop Buy 1");
-        Assert.Contains("platform", said);
-        Do("wait 5");
-        Assert.Equal(0, DataManager.GetGoldCount());
-        Assert.Contains("callbacks", Do("tap SystemNotify notifyItemBought 1"));
-        Assert.Equal(0, DataManager.GetGoldCount());
-
-        var notify = Host.Find("SystemNotify").GetComponent<SystemNotify>();
-        notify.notifyItemBought("1");
-        Do("wait 1");
-        Assert.Equal(60, DataManager.GetGoldCount());
-        Assert.Equal("GoldGet", Panel);
-        notify.notifyItemBought("7");                     // the sale: 400 gold and two Jokers
-        Do("wait 1");
-        Assert.Equal(460, DataManager.GetGoldCount());
-        Assert.Equal(2, DataManager.GetToolCount(0));
-        Assert.Equal("SaleOffBonus", Panel);
-    }
 }
