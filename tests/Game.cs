@@ -32,12 +32,18 @@ public abstract class Game : IDisposable
 
     protected static string Panel => PanelManager.instance.panelStack.Count == 0 ? "none" : PanelManager.instance.panelStack.Peek().name;
 
+    // A player who has played before: Play on the main menu opens the map.
+    protected static void ToMap()
+    {
+        PlayerPrefs.SetInt("PalyGameTimes", 1);
+        Do("tap MainScene PlayGame");
+    }
+
     // From the main menu through the map and the level panel into level `stage`, as a player goes.
     protected static void PlayLevel(int stage)
     {
-        PlayerPrefs.SetInt("PalyGameTimes", 1);
         DataManager.SetStageStatus(stage, false);
-        Do("tap MainScene PlayGame");
+        ToMap();
         Do("tap LevelButton" + stage);
         Do("tap " + (DataManager.hardLevel.Contains(stage) ? "LevelHard" : "Level") + " Play");
         Assert.Equal(SceneType.Play, SceneManager.instance.nowScene);

@@ -271,8 +271,7 @@ public class JobTests1 : Game
     [Fact]
     public void Job8_Lives_RefillFreeThenForGold_Unlimited24h_PlusOneMaximum()
     {
-        PlayerPrefs.SetInt("PalyGameTimes", 1);
-        Do("tap MainScene PlayGame");
+        ToMap();
         PlayerPrefs.SetInt("Strength", 3);
 
         DataManager.ChangeGoldCount(388);
@@ -307,8 +306,7 @@ public class JobTests1 : Game
     [Fact]
     public void Job9_PurchasesOnlyAskThePlatform_OnlySystemNotifyGrants()
     {
-        PlayerPrefs.SetInt("PalyGameTimes", 1);
-        Do("tap MainScene PlayGame");
+        ToMap();
         var notify = Host.Find("SystemNotify").GetComponent<SystemNotify>();
 
         Do("tap Gold ButtonAdd");

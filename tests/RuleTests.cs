@@ -14,12 +14,6 @@ public class RuleTests : Game
     static bool OnTable(Card c) => gm.tableCardList.Contains(c.gameObject);
     static void Val(Card c, int v) => c.SetValue(v == 100 ? 1000 : v);
 
-    static void ToMap()
-    {
-        PlayerPrefs.SetInt("PalyGameTimes", 1);
-        Do("tap MainScene PlayGame");
-    }
-
     // Tap a table card that was given the value one above the used top: it must be picked.
     static void Pick(string name)
     {
