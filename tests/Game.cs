@@ -37,6 +37,7 @@ public abstract class Game : IDisposable
     {
         PlayerPrefs.SetInt("PalyGameTimes", 1);
         Do("tap MainScene PlayGame");
+        Assert.Equal(SceneType.Level, SceneManager.instance.nowScene);
     }
 
     // From the main menu through the map and the level panel into level `stage`, as a player goes.

@@ -54,13 +54,12 @@ public class JobTests1 : Game
     [Fact]
     public void Job2_MapShowsLocksAndStars_OpensLevelOrLevelHard_AndAfterAWinTheNextLevel()
     {
-        PlayerPrefs.SetInt("PalyGameTimes", 1);
         for (int i = 1; i <= 16; i++) DataManager.SetStageStatus(i, false);
         PlayerPrefs.SetInt("Box5", 1);
         PlayerPrefs.SetInt("Box12", 1);
         DataManager.SetStageStars(1, 3);
         DataManager.SetStageStars(2, 1);
-        Do("tap MainScene PlayGame");
+        ToMap();
 
         var b1 = Host.Find("LevelButton1").GetComponent<LevelButton>();
         var b2 = Host.Find("LevelButton2").GetComponent<LevelButton>();
@@ -95,13 +94,12 @@ public class JobTests1 : Game
     [Fact]
     public void Job3_LevelPanel_UnlocksBuysAndTogglesBoosters_PlayNeedsALife_BoostersGoIntoTheDeal()
     {
-        PlayerPrefs.SetInt("PalyGameTimes", 1);
         for (int i = 1; i <= 19; i++) DataManager.SetStageStatus(i, false);
         PlayerPrefs.SetInt("Box5", 1);
         PlayerPrefs.SetInt("Box12", 1);
         DataManager.SetToolStatus(4, false);           // booster 4 unlocked earlier, none left
         DataManager.ChangeGoldCount(100);
-        Do("tap MainScene PlayGame");
+        ToMap();
 
         Do("tap LevelButton19");                        // a hard level, where booster 3 unlocks
         Do("wait 1");

@@ -10,14 +10,6 @@ public class JobTests2 : Game
 {
     const string Platform = "AndroidJavaClass solitaire.pirates.game.free.Game.saveParam(";
 
-    // Main menu -> the level map (not the first Play, which deals level 1).
-    static void ToMap()
-    {
-        PlayerPrefs.SetInt("PalyGameTimes", 1);
-        Do("tap MainScene PlayGame");
-        Assert.Equal(SceneType.Level, SceneManager.instance.nowScene);
-    }
-
     // the platform messages sent since message number `from`
     static string[] Sent(int from) => PlayerLoop.Messages.Skip(from).ToArray();
 
