@@ -399,7 +399,7 @@ namespace Example
                 {
                     var f = fish[i];
                     sb.AppendLine("    fish" + (i + 1) + "  type " + f.fishType + (f.canCollect ? "  gold" : "") +
-                        (Get(f, "fishFood") is GameObject food && food != null ? "  hungry" : ""));
+                        (f.fishFood != null ? "  hungry" : ""));
                 }
             }
             return sb.ToString().TrimEnd('\n', '\r');

@@ -132,19 +132,8 @@ namespace Example
 
         static void Set(object target, string field, object value) { FieldOf(target.GetType(), field).SetValue(target, value); }
 
-        static object Get(object target, string member)
-        {
-            if (target == null) return null;
-            Type t = target as Type ?? target.GetType();
-            object obj = target is Type ? null : target;
-            var flags = All | BindingFlags.Static | BindingFlags.FlattenHierarchy;
-            var f = FieldOf(t, member);
-            if (f != null) return f.GetValue(obj);
-            var p = t.GetProperty(member, flags);
-            return p?.GetValue(obj);
-        }
-
-        static T Comp<T>(GameObject go) where T : Component { return go.GetComponent<T>(); }
+        // a private field of a script, read as the player sees its effect
+        static object Get(object target, string field) { return FieldOf(target.GetType(), field).GetValue(target); }
 
         static GameObject Label(GameObject parent, string name, params string[] translations)
         {
