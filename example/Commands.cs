@@ -40,7 +40,6 @@ namespace Example
                         PlayerLoop.Run(s);
                         break;
                     case "show": return Flush() + Show();
-                    case "state": return Flush() + Summary();
                     case "help": return Help;
                     default: return "unknown command '" + words[0] + "'\n" + Help;
                 }
@@ -91,7 +90,6 @@ namespace Example
         static string Tap(string[] w)
         {
             if (w.Length < 2) return "usage: tap <object> [<Method> [arg]]";
-            if (w[1] == "SystemNotify") return "SystemNotify's methods are the platform's callbacks: no button reaches them";
             if (!EventSystem.activeSelf) return "(input blocked: the EventSystem is off)";
             var objects = FindAll(w[1]);
             if (objects.Count == 0) return "no object '" + w[1] + "'";
@@ -100,6 +98,7 @@ namespace Example
                 var go = objects.FirstOrDefault(o => o.GetComponent<Button>() != null);
                 if (go == null) return w[1] + " has no Button";
                 if (!go.activeInHierarchy) return w[1] + " is not showing";
+                if (!go.GetComponent<Button>().enabled) return w[1] + " is not enabled";
                 go.GetComponent<Button>().onClick.Invoke();
                 PlayerLoop.Run(Settle);
                 return null;
@@ -113,11 +112,9 @@ namespace Example
                     if (m == null) continue;
                     if (!go.activeInHierarchy) return w[1] + " is not showing";
                     object[] args = arg == null ? new object[0] : new[] { Parse(arg, m.GetParameters()[0].ParameterType) };
-                    string error = null;
-                    try { m.Invoke(mb, args); }
-                    catch (TargetInvocationException e) { error = "! exception in " + mb.GetType().Name + "." + m.Name + ": " + e.InnerException; }
+                    m.Invoke(mb, args);
                     PlayerLoop.Run(Settle);
-                    return error;
+                    return null;
                 }
             return "no public method " + w[2] + (arg == null ? "()" : "(arg)") + " on " + w[1];
         }
@@ -142,7 +139,6 @@ namespace Example
             if (t == typeof(int)) return int.Parse(s, CultureInfo.InvariantCulture);
             if (t == typeof(float)) return float.Parse(s, CultureInfo.InvariantCulture);
             if (t == typeof(bool)) return s == "1" || s.Equals("true", StringComparison.OrdinalIgnoreCase) || s.Equals("on", StringComparison.OrdinalIgnoreCase);
-            if (t.IsEnum) return Enum.Parse(t, s, true);
             throw new ArgumentException("can't pass '" + s + "' as " + t.Name);
         }
 

@@ -25,7 +25,7 @@ namespace Example
             {
                 line = line.Trim();
                 if (line.Length == 0 || line.StartsWith("#")) continue;
-                if (line == "quit" || line == "exit") break;
+                if (line == "quit") break;
                 Console.WriteLine("> " + line);
                 Console.WriteLine(Host.Do(line));
             }

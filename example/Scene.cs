@@ -182,7 +182,7 @@ namespace Example
             // Level scene: the map and its buttons
             var level = New("LevelScene", null, typeof(Canvas));
             var map = New("LevelButtonManager", level, typeof(LevelButtonManager));
-            Set(map.GetComponent<LevelButtonManager>(), "T", 1);
+            map.transform.localPosition = new Vector3(0, 49000, 0);   // the scene's start, near the map's top clamp
             int[] sliceStart = { 0, 30, 61 }, sliceCount = { 30, 31, 30 };
             float[] sliceHeight = { 4617, 4811, 4661 };
             var boxes = new Dictionary<int, int[]> {
@@ -212,8 +212,7 @@ namespace Example
             New("Gold", level, typeof(Gold));
             New("GoldSilver", level, typeof(GoldSilver));
             var strength = New("Strength", level, typeof(Strength));
-            var unlimited = New("UnlimitedIcon", strength, typeof(Image));
-            New("UnlimitedTime", unlimited, typeof(Text), typeof(ShowUnlimitedTime));
+            var unlimited = New("UnlimitedIcon", strength, typeof(Image), typeof(ShowUnlimitedTime));
             Set(strength.GetComponent<Strength>(), "icon", new[] { unlimited });
             New("EnterDaily", level, typeof(Image), typeof(Button), typeof(EnterDaily));
             New("EnterDailyTask", level, typeof(Image), typeof(Button), typeof(EnterDailyTask));
@@ -259,6 +258,11 @@ namespace Example
 
             Prefabs = New("Prefabs", null);
             FillAll();
+            // buttons the scene wires to a method with an index
+            var dailyTask = panelManager.transform.Find("DailyTask").GetComponent<PanelDailyTask>();
+            for (int i = 0; i < dailyTask.collectButton.Length; i++) { int n = i; dailyTask.collectButton[i].onClick.AddListener(() => dailyTask.Collect(n)); }
+            var panelMap = panelManager.transform.Find("Map").GetComponent<PanelMap>();
+            for (int i = 0; i < panelMap.mapImage.Length; i++) { int n = i; panelMap.mapImage[i].GetComponent<Button>().onClick.AddListener(() => panelMap.MoveMap(n)); }
 
             foreach (var p in panels) p.SetActive(false);
             level.SetActive(false);
@@ -342,8 +346,6 @@ namespace Example
             switch (c)
             {
                 case FishAniPlay f: f.aniTime = 1f; f.intervalTime = 2f; f.delayTime = 0.5f; break;
-                case ImageAni a: a.time = 0.2f; break;
-                case SpriteAni a: a.time = 0.2f; break;
                 case ShowNumber n: n.interval = 2f; break;
             }
         }

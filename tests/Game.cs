@@ -30,6 +30,8 @@ public abstract class Game : IDisposable
 
     protected static GameManager gm => GameManager.instance;
 
+    protected static bool Showing(string path) => Host.Find(path).activeInHierarchy;
+
     protected static string Panel => PanelManager.instance.panelStack.Count == 0 ? "none" : PanelManager.instance.panelStack.Peek().name;
 
     // A player who has played before: Play on the main menu opens the map.

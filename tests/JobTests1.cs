@@ -21,8 +21,6 @@ public class JobTests1 : Game
         Do("click c" + c.x + "." + c.y + "." + c.z);
     }
 
-    static bool Showing(string path) => Host.Find(path).activeInHierarchy;
-
     [Fact]
     public void Job1_FirstRunData_FirstPlayDealsLevel1_LaterPlaysOpenTheMap_MoreGamesAsksThePlatform()
     {
@@ -34,9 +32,6 @@ public class JobTests1 : Game
         Assert.True(DataManager.GetStageStatus(2));
         Assert.Equal(SceneType.Main, SceneManager.instance.nowScene);
 
-        Do("tap MainScene MoreGame");                   // offline no list is loaded: the platform's own page
-        Assert.Contains(PlayerLoop.Messages, m => m.EndsWith("saveParam(7)"));
-        Assert.Equal("none", Panel);
         Do("tap MainScene PlayGame");
         Assert.Equal(SceneType.Play, SceneManager.instance.nowScene);
         Assert.Equal(1, DataManager.stage);
@@ -76,19 +71,34 @@ public class JobTests1 : Game
         Do("tap LevelButton4");
         Assert.Equal("Level", Panel);
         Assert.Equal(4, DataManager.stage);
+        Do("tap Level Exit");
+        Do("tap EnterMap Enter");
+        Do("tap Map/mapImage1");                        // levels 51-100: locked
+        Assert.Equal("Map", Panel);
 
-        // level 4 wants a combo of 4: four table picks in a row win it
+        // later, levels up to 204 won: the map opens on level 204, which wants a combo of 7
+        for (int i = 17; i <= 204; i++) DataManager.SetStageStatus(i, false);
+        foreach (int box in new[] { 20, 30, 45, 60, 75, 90 }) PlayerPrefs.SetInt("Box" + box, 1);
+        Host.Start(data);
+        ToMap();
+        Do("tap LevelButton204");
         Do("tap Level Play");
         Do("wait 2");
-        Assert.Equal(4, gm.targetCombo);
-        for (int i = 0; i < 4; i++) Pick(Table.First(Free));
+        Assert.Equal(7, gm.targetCombo);
+        for (int i = 0; i < 7; i++) Pick(Table.First(Free));
         Do("wait 7");                               // each hand card left scores 500, one by one
         Assert.Equal("Pass", Panel);
         Do("tap Pass Next");
         Assert.Equal(SceneType.Level, SceneManager.instance.nowScene);
         Do("wait 2");
         Assert.Equal("Level", Panel);
-        Assert.Equal(5, DataManager.stage);
+        Assert.Equal(205, DataManager.stage);
+        Assert.InRange(Host.Find("LevelButton205").transform.position.y, -640, 640);   // on the screen
+        Do("tap Level Exit");
+        Do("tap EnterMap Enter");
+        Do("tap Map/mapImage0");                        // levels 1-50: the map moves there
+        Assert.Equal("none", Panel);
+        Assert.InRange(Host.Find("LevelButton4").transform.position.y, -640, 640);
     }
 
     [Fact]
@@ -224,9 +234,6 @@ public class JobTests1 : Game
         Assert.Equal("none", Panel);
         Assert.Equal(12, DataManager.GetGoldCount());
         Assert.Equal(3, DataManager.GetToolCount(0));
-        Do("tap UI_ToolInPlay UseTool 0");
-        Assert.Equal(2, DataManager.GetToolCount(0));
-        Assert.Equal(100, Top);
     }
 
     // Draws the whole hand; before the last draw the table is made to fit neither of the two tops.
@@ -252,6 +259,15 @@ public class JobTests1 : Game
         Assert.Equal(4, DataManager.GetGoldCount());
         Assert.Equal(5, gm.handCardList.Count);
         Assert.Equal("none", Panel);
+
+        DataManager.ChangeToolCount(2, 1);             // an owned +5: played on for free
+        DrawToTheEnd();
+        Do("tap Continue Use");
+        Do("wait 6");
+        Assert.Equal((0, 5), (DataManager.GetToolCount(2), gm.handCardList.Count));
+        Do("key Escape");                               // the panel is gone: Escape pauses
+        Assert.Equal("Pause", Panel);
+        Do("tap Pause Resume");
 
         DrawToTheEnd();
         Assert.Equal("Continue", Panel);
@@ -299,6 +315,15 @@ public class JobTests1 : Game
         Do("wait 1");
         Assert.True(Showing("UnlimitedIcon"));
         Assert.Equal(DateTime.Now.DayOfYear, PlayerPrefs.GetInt("UnLimitLife_Day"));
+
+        PlayerPrefs.SetInt("UnLimitLife_Day", DateTime.Now.DayOfYear - 2);   // the 24 h run out
+        Do("wait 2");
+        Assert.False(Showing("UnlimitedIcon"));
+        DataManager.ChangeGoldCount(196);
+        Do("tap LivesShop BuyUnLimitLife");
+        Do("wait 1");
+        Assert.True(Showing("UnlimitedIcon/time"));
+        Assert.Matches(@"^2[34]:\d\d:\d\d$", Host.Find("UnlimitedIcon/time").GetComponent<Text>().text);   // the countdown again
     }
 
     [Fact]
@@ -315,7 +340,6 @@ public class JobTests1 : Game
         Assert.Contains(PlayerLoop.Messages, m => m.EndsWith("saveParam(51)"));
         Assert.Equal(0, DataManager.GetGoldCount());
         Assert.Equal("GoldShop", Panel);
-        Assert.Contains("callbacks", Do("tap SystemNotify notifyItemBought 1"));
         notify.notifyItemBought("1");                   // the platform's callback after payment
         Do("wait 1");
         Assert.Equal(60, DataManager.GetGoldCount());

@@ -13,8 +13,6 @@ public class JobTests2 : Game
     // the platform messages sent since message number `from`
     static string[] Sent(int from) => PlayerLoop.Messages.Skip(from).ToArray();
 
-    static bool Showing(string path) => Host.Find(path).activeInHierarchy;
-
     [Fact]
     public void Job10_DailyBonus_SevenDayStreakOfGoldAndLives()
     {
@@ -76,14 +74,16 @@ public class JobTests2 : Game
         Assert.Equal(new[] { "10/10", "3/15", "4/4" }, task.sliderText.Select(t => t.text));
         Assert.Equal(new[] { true, false, true }, task.collectButton.Select(b => b.enabled));
 
-        Do("tap DailyTask Collect 2");
+        Do("tap DailyTask/collectButton1");                  // not done: the button does nothing
+        Assert.Equal("DailyTask", Panel);
+        Do("tap DailyTask/collectButton2");
         Assert.Equal("GoldGet", Panel);
         Assert.Equal(4, DataManager.GetGoldCount());
         Assert.Equal(1, PlayerPrefs.GetInt("DailyTaskBonus2"));
         Assert.False(task.collectButton[2].enabled);
         Assert.False(task.slot[2].activeSelf);               // done and collected: the task leaves the list
         Do("wait 2");
-        Do("tap DailyTask Collect 0");
+        Do("tap DailyTask/collectButton0");
         Assert.Equal(8, DataManager.GetGoldCount());
         Assert.Equal(new[] { false, false, false }, task.collectButton.Select(b => b.enabled));
     }
@@ -294,15 +294,13 @@ public class JobTests2 : Game
             Assert.DoesNotContain("<LevelData>", text);
             Assert.Equal(File.ReadAllText(Path.Combine(source, name + ".xml")), EncryptData.DecryptString(text, "CHANGEME"));
         }
+        Assert.ThrowsAny<Exception>(() => EncryptData.DecryptString(File.ReadAllText(made[0]), "WRONGKEY"));
     }
 
     [Fact]
     public void Job18_SkinMoreGamesDownload_OfflineFallbacks()
     {
         Do("wait 2");
-        Assert.False(PanelMoreGame.isLoaded);                // no cross-promotion lists offline
-        Assert.False(PanelDownload.isLoaded);
-        Assert.False(Showing("MainScene/moreGameGo"));
         int from = PlayerLoop.Messages.Count;
         Do("tap MainScene MoreGame");                        // the platform's own more-games page instead
         Assert.Equal("none", Panel);

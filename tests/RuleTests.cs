@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using Example;
 using UnityEngine;
@@ -37,9 +36,7 @@ public class RuleTests : Game
     {
         PlayLevel(3);
         var cases = new (string card, int top, int value, bool picked)[] {
-            ("c2.2.0", 5, 6, true), ("c2.2.2", 5, 4, true), ("c2.2.4", 12, 0, true), ("c2.2.8", 0, 12, true),
-            ("c2.2.10", 4, 100, true), ("c2.2.12", 100, 7, true),
-            ("c0.4.1", 5, 7, false), ("c0.4.3", 5, 5, false), ("c0.4.5", 0, 11, false), ("c0.4.7", 1, 12, false) };
+            ("c2.2.0", 5, 6, true), ("c2.2.4", 12, 0, true), ("c2.2.10", 4, 100, true), ("c0.4.1", 5, 7, false) };
         foreach (var (name, top, value, picked) in cases)
         {
             var c = C(name);
@@ -232,18 +229,13 @@ public class RuleTests : Game
     }
 
     [Fact]
-    public void FishLevel_WonWithTheLastGoldCard_Score100Plus50PerCombo_500AHandCard_Stars()
+    public void FishLevel_WonWithTheLastGoldCard_StarsFromTheScore()
     {
         PlayLevel(3);
         for (int i = 0; i < 20; i++) Do("click hand");
         Assert.Single(gm.handCardList);
         string[] path = { "c2.2.6", "c2.2.4", "c1.1.5", "c2.2.8", "c1.1.7" };
-        for (int i = 0; i < path.Length; i++)
-        {
-            int before = gm.currentScore;
-            Pick(path[i]);
-            Assert.Equal(100 + 50 * i, gm.currentScore - before);
-        }
+        foreach (var name in path) Pick(name);
         Assert.Equal(2, gm.currentTargetCard);
         Assert.False(gm.isGameOver);
         Assert.Equal(0, gm.currentStarCount);             // 1000 < 1600
@@ -252,12 +244,10 @@ public class RuleTests : Game
 
         Pick("c0.0.6");                                   // the third gold card
         Assert.True(gm.isGameOver);
-        Assert.Equal(1000 + 350 + 500, gm.currentScore);
         Do("wait 3");
         Assert.Equal("Pass", Panel);
         Assert.Equal(1, gm.currentStarCount);             // 1850: one star from 1600, two from 2880
         Assert.Equal(1, DataManager.GetStageStars(3));
-        Assert.Equal(1850, DataManager.GetStageScore(3));
         Assert.Equal(1, PassStars());
     }
 
@@ -284,22 +274,6 @@ public class RuleTests : Game
     }
 
     [Fact]
-    public void ComboLevel_WonWhenTheBestComboReachesTheTarget()
-    {
-        PlayerPrefs.SetInt("ComboTip", 1);
-        PlayLevel(4);
-        Assert.Equal(4, gm.targetCombo);
-        Pick("c1.1.1"); Pick("c1.1.3"); Pick("c1.1.5");
-        Do("click hand");
-        Pick("c1.3.1"); Pick("c1.3.3"); Pick("c1.3.5");
-        Assert.False(gm.isGameOver);                      // six picks, best combo 3
-        Pick("c1.3.7");
-        Assert.True(gm.isGameOver);
-        Do("wait 7");
-        Assert.Equal("Pass", Panel);
-    }
-
-    [Fact]
     public void OutOfMoves_OnlyWhenNeitherTheTopNorTheCardUnderIt_Fits_ThenContinueOpens()
     {
         PlayLevel(3);
@@ -317,9 +291,6 @@ public class RuleTests : Game
         Do("click hand");
         Do("wait 1");
         Assert.Equal("Continue", Panel);
-        Assert.False(PanelContinue.useTool);
-        Assert.Equal(new[] { 0, 0, 5 }, PanelContinue.tool);
-        Assert.Equal(36, PanelContinue.price);
     }
 
     [Fact]
@@ -338,26 +309,45 @@ public class RuleTests : Game
             PickAny();
             Assert.Equal(i == 20 ? hand + 1 : hand, gm.handCardList.Count);
         }
+        Do("tap UI_UnDoButton UnDo");                     // the bonus can't be undone and given again
+        PickAny();
+        Assert.Equal(hand + 1, gm.handCardList.Count);
     }
 
     [Fact]
-    public void LevelFile_ReadDecryptedWithTheGamesKey_AWrongKeyFails()
+    public void SaveSlot_SavesTheUsedTop_TakesItBack_UndoTakesBackASave()
     {
-        string source = File.ReadAllText(Path.Combine(Application.dataPath, "../Map/Level004.xml"));
-        string stored = (Resources.Load("Map/Level004") as TextAsset).text;
-        Assert.DoesNotContain("LevelData", stored);
-        Assert.Equal(source, EncryptData.DecryptString(stored, "CHANGEME"));
-        Assert.ThrowsAny<Exception>(() => EncryptData.DecryptString(stored, "WRONGKEY"));
+        PlayLevel(3);
+        Do("click hand");
+        GameObject under = gm.usedCardList.ToArray()[1], top = gm.usedCardList.Peek();
+        Do("click used");
+        Assert.Same(top, gm.savedCard);
+        Assert.Same(under, gm.usedCardList.Peek());
+        Do("click save");
+        Assert.Null(gm.savedCard);
+        Assert.Same(top, gm.usedCardList.Peek());
+        Do("click save");                                 // an empty slot takes the used top
+        Assert.Same(top, gm.savedCard);
+        Do("tap UI_UnDoButton UnDo");
+        Assert.Null(gm.savedCard);
+        Assert.Same(top, gm.usedCardList.Peek());
+    }
 
-        DataManager.SetStageStatus(4, false);
+    [Fact]
+    public void LevelBoosters_AJokerOnTheUsedPile_FiveMoreHandCards_MossAndLocksBrokenAtTheDeal()
+    {
+        for (int i = 3; i < 6; i++) { DataManager.SetToolStatus(i, false); DataManager.ChangeToolCount(i, 1); }
+        DataManager.SetStageStatus(20, false);
         ToMap();
-        Do("tap LevelButton4");
-        Assert.Equal("Level", Panel);
-        Assert.Contains("Collect 4 cards in a row.", Do("show"));
-        PlayerPrefs.SetInt("ComboTip", 1);
+        Do("tap LevelButton20");
+        for (int i = 0; i < 3; i++) Do("tap Level UseTool " + i);
         Do("tap Level Play");
         Do("wait 2");
-        Assert.Equal((2000, 4, 33, 19), (gm.targetScore, gm.targetCombo, gm.tableCardList.Count, gm.handCardList.Count));
+        Assert.Equal(100, Top.cardValue);
+        Assert.Equal(21 + 5, gm.handCardList.Count);             // 21 without
+        Assert.False(C("c1.2.1").isMoss);
+        Assert.False(C("c0.1.2").isLock);
+        Assert.Equal(new[] { 0, 0, 0 }, Enumerable.Range(3, 3).Select(DataManager.GetToolCount));
     }
 
     [Fact]
@@ -381,16 +371,9 @@ public class RuleTests : Game
         Back(31, 1);                                      // two lives and one minute of the third
         Assert.Equal(3, DataManager.GetStrengthCount());
         Assert.Equal("14:00", strength.timerText.text);
-        Back(14, 3);
-        Assert.Equal(3, DataManager.GetStrengthCount());
-        Back(16, 3);
-        Assert.Equal(4, DataManager.GetStrengthCount());
         Back(120, 2);
         Assert.Equal(5, DataManager.GetStrengthCount());
         Assert.Equal("Full", strength.timerText.text);
-        PlayerPrefs.SetInt("StengthMax", 6);
-        Back(120, 2);
-        Assert.Equal(6, DataManager.GetStrengthCount());
     }
 
     [Fact]

@@ -325,6 +325,7 @@ public class PanelContinue : PanelBase
     {
         SystemPorting.OpenMid(false);
         base.OnExit();
+        PanelManager.instance.panelStack.Clear();
         GameManager.instance.StartCoroutine(UseTool());
     }
 
