@@ -40,7 +40,7 @@ public class GameManager : MonoBehaviour {
     internal List<Card> handCardList = new List<Card>();
     internal GameObject savedCard;
 
-    class Move {
+    private class Move {
         public int kind;//0 table card, 1 hand card, 2 save, 3 take back the saved card, 4 obstacle broken
         public Card card;
         public int score, combo, best, gold, blue;
@@ -49,14 +49,14 @@ public class GameManager : MonoBehaviour {
         public bool[] locks, backs;
     }
 
-    Stack<Move> history = new Stack<Move>();
-    Stack<Card> pool = new Stack<Card>();
-    List<Card> activeCards = new List<Card>();
-    List<GameObject> tool2Cards = new List<GameObject>();
-    bool tool2Mode;
-    bool moved;
-    bool waitStuck;
-    int tipStep;
+    private Stack<Move> history = new Stack<Move>();
+    private Stack<Card> pool = new Stack<Card>();
+    private List<Card> activeCards = new List<Card>();
+    private List<GameObject> tool2Cards = new List<GameObject>();
+    private bool tool2Mode;
+    private bool moved;
+    private bool waitStuck;
+    private int tipStep;
 
     private void Awake() {
         instance = this;
@@ -69,9 +69,6 @@ public class GameManager : MonoBehaviour {
         currentScore = currentStarCount = currentTargetCard = currentBlueCard = currentCombo = currentTargetCombo = 0;
         moved = waitStuck = tool2Mode = false;
         tipStep = 0;
-        if (eventSystem == null) {
-            eventSystem = GameUIManager.instance.eventSystem;
-        }
 
         TextAsset text = Resources.Load("Map/Level" + DataManager.stage.ToString("D3")) as TextAsset;
         XmlDocument document = new XmlDocument();
@@ -175,7 +172,7 @@ public class GameManager : MonoBehaviour {
         DataManager.isFishLevel = targetCombo == 0 && blueCardCount == 0;
     }
 
-    IEnumerator ShowBooster(bool[] booster) {
+    private IEnumerator ShowBooster(bool[] booster) {
         for (int i = 0; i < booster.Length; i++) {
             if (booster[i]) {
                 yield return new WaitForSeconds(0.6f);
@@ -187,7 +184,7 @@ public class GameManager : MonoBehaviour {
         }
     }
 
-    void ShowStartTips() {
+    private void ShowStartTips() {
         if (DataManager.stage == 1) {
             List<GameObject> cards = new List<GameObject>();
             for (int i = 0; i < tableCardList.Count; i++) {
@@ -221,7 +218,7 @@ public class GameManager : MonoBehaviour {
     #endregion
 
     #region Cards
-    Card GetCard() {
+    private Card GetCard() {
         Card card = pool.Count > 0 ? pool.Pop() : Instantiate(cardPrefab).GetComponent<Card>();
         card.gameObject.SetActive(true);
         card.GetComponent<BoxCollider>().enabled = true;
@@ -250,17 +247,17 @@ public class GameManager : MonoBehaviour {
         savedCard = null;
     }
 
-    Vector3 TableSpot(Card card) {
+    private Vector3 TableSpot(Card card) {
         float x = (card.z - (map.GetLength(2) - 1) / 2f) * cardSpace.x;
         float y = ((map.GetLength(1) - 1) / 2f - card.y) * cardSpace.y;
         return tablePos + new Vector3(x, y, -card.x * DataManager.cardHigh);
     }
 
-    Vector3 HandSpot(int index) {
+    private Vector3 HandSpot(int index) {
         return handPos + new Vector3(-0.05f * index, 0f, -index * DataManager.cardHigh);
     }
 
-    void PushUsed(Card card) {
+    private void PushUsed(Card card) {
         card.isUsed = true;
         usedCardList.Push(card.gameObject);
         card.transform.DOComplete();
@@ -268,7 +265,7 @@ public class GameManager : MonoBehaviour {
         card.transform.DORotate(Vector3.zero, 0.3f).Play();
     }
 
-    void AddHandCard(int index, bool isAni) {
+    private void AddHandCard(int index, bool isAni) {
         Card card = GetCard();
         card.SetCard(index);
         handCardList.Add(card);
@@ -281,7 +278,7 @@ public class GameManager : MonoBehaviour {
         }
     }
 
-    void AddJoker() {
+    private void AddJoker() {
         Card card = GetCard();
         card.SetCard(5);
         card.transform.position = usedPos + new Vector3(0f, 3f, 0f);
@@ -289,18 +286,18 @@ public class GameManager : MonoBehaviour {
         EffectManager.instance.ShowJokerLight(0.3f);
     }
 
-    int TopValue() {
+    private int TopValue() {
         return usedCardList.Count > 0 ? usedCardList.Peek().GetComponent<Card>().cardValue : -1;
     }
 
-    static bool Match(int a, int b) {
+    private static bool Match(int a, int b) {
         if (a < 0 || b < 0) return false;
         if (a == 100 || b == 100) return true;
         int d = System.Math.Abs(a - b);
         return d == 1 || d == 12;
     }
 
-    static bool HasOverlay(Card card) {
+    private static bool HasOverlay(Card card) {
         switch (card.cardType) {
             case CardType.Bandage: return card.isbandage;
             case CardType.Moss:
@@ -312,16 +309,16 @@ public class GameManager : MonoBehaviour {
         return false;
     }
 
-    static bool Blocked(Card card) {
+    private static bool Blocked(Card card) {
         return HasOverlay(card) || (card.cardType == CardType.Lock && card.isLock)
             || (card.cardType == CardType.Chain && card.isChain) || (card.cardType == CardType.Kelp && card.isKelp);
     }
 
-    static bool CanPick(Card card, int top) {
+    private static bool CanPick(Card card, int top) {
         return !card.isPressed && !Blocked(card) && Match(top, card.cardValue);
     }
 
-    static void SetOverlay(Card card, bool show) {
+    private static void SetOverlay(Card card, bool show) {
         card.topEffect.DOComplete();
         card.bottomEffect.DOComplete();
         switch (card.cardType) {
@@ -336,7 +333,7 @@ public class GameManager : MonoBehaviour {
     #endregion
 
     #region Input
-    void Update() {
+    private void Update() {
         if (!canTouch || isGameOver || !Input.GetMouseButtonDown(0)) {
             return;
         }
@@ -377,7 +374,7 @@ public class GameManager : MonoBehaviour {
         }
     }
 
-    void TapTableCard(Card card) {
+    private void TapTableCard(Card card) {
         if (!card.isPressed && HasOverlay(card)) {
             Record(4, card);
             SetOverlay(card, false);
@@ -391,7 +388,7 @@ public class GameManager : MonoBehaviour {
     #endregion
 
     #region Moves
-    Move Record(int kind, Card card) {
+    private void Record(int kind, Card card) {
         Move m = new Move();
         m.kind = kind;
         m.card = card;
@@ -416,10 +413,9 @@ public class GameManager : MonoBehaviour {
         }
         history.Push(m);
         GameUIManager.instance.unDoButton.OpenUnDo();
-        return m;
     }
 
-    void PickTableCard(Card card) {
+    private void PickTableCard(Card card) {
         Record(0, card);
         tableCardList.Remove(card.gameObject);
         card.SetOtherPressed(true);
@@ -458,16 +454,13 @@ public class GameManager : MonoBehaviour {
             GameUIManager.instance.ShowBlueCard(currentBlueCard, true);
         }
         EffectManager.instance.ShowPickCardScoreEffect(score, pos, 1f, 1f);
-        GameUIManager.instance.ChangeScore(currentScore);
-        GameUIManager.instance.ShowCurrentCombo(currentCombo, true);
-        GameUIManager.instance.ShowTargetCombo();
-        GameUIManager.instance.ShowBossCardCount(tableCardList.Count);
+        ShowProgress(true);
         AudioManager.instance.PlaySound(SoundName.PickTableCard);
         AudioManager.instance.PlaySound(SoundName.PickCombo1 + (System.Math.Min(currentCombo, 10) - 1));
         AfterMove();
     }
 
-    void PickHandCard() {
+    private void PickHandCard() {
         Card card = handCardList[handCardList.Count - 1];
         Record(1, card);
         handCardList.RemoveAt(handCardList.Count - 1);
@@ -489,7 +482,7 @@ public class GameManager : MonoBehaviour {
         AfterMove();
     }
 
-    void SaveCard() {
+    private void SaveCard() {
         if (usedCardList.Count == 0) {
             return;
         }
@@ -503,7 +496,7 @@ public class GameManager : MonoBehaviour {
         AfterMove();
     }
 
-    void TakeSavedCard() {
+    private void TakeSavedCard() {
         Card card = savedCard.GetComponent<Card>();
         Record(3, card);
         savedCard = null;
@@ -512,7 +505,7 @@ public class GameManager : MonoBehaviour {
         AfterMove();
     }
 
-    void AfterMove() {
+    private void AfterMove() {
         if (!moved) {
             moved = true;
             startTip.HideStartTip();
@@ -525,6 +518,13 @@ public class GameManager : MonoBehaviour {
             tipStep = 0;
         }
         CheckEnd();
+    }
+
+    private void ShowProgress(bool canBonus) {
+        GameUIManager.instance.ChangeScore(currentScore);
+        GameUIManager.instance.ShowCurrentCombo(currentCombo, canBonus);
+        GameUIManager.instance.ShowTargetCombo();
+        GameUIManager.instance.ShowBossCardCount(tableCardList.Count);
     }
 
     public bool UnDo() {
@@ -604,10 +604,7 @@ public class GameManager : MonoBehaviour {
         currentTargetCombo = m.best;
         currentTargetCard = m.gold;
         currentBlueCard = m.blue;
-        GameUIManager.instance.ChangeScore(currentScore);
-        GameUIManager.instance.ShowCurrentCombo(currentCombo, false);
-        GameUIManager.instance.ShowTargetCombo();
-        GameUIManager.instance.ShowBossCardCount(tableCardList.Count);
+        ShowProgress(false);
         GameUIManager.instance.ShowHandCardCount(handCardList.Count);
         if (history.Count == 0) {
             GameUIManager.instance.unDoButton.CloseUnDo();
@@ -617,14 +614,14 @@ public class GameManager : MonoBehaviour {
     #endregion
 
     #region End of game
-    bool IsWin() {
+    private bool IsWin() {
         if (targetCard + blueCardCount + targetCombo == 0) {
             return tableCardList.Count == 0;
         }
         return currentTargetCard >= targetCard && currentBlueCard >= blueCardCount && currentTargetCombo >= targetCombo;
     }
 
-    bool IsStuck() {
+    private bool IsStuck() {
         if (handCardList.Count > 0) {
             return false;
         }
@@ -652,7 +649,7 @@ public class GameManager : MonoBehaviour {
         return true;
     }
 
-    void CheckEnd() {
+    private void CheckEnd() {
         if (isGameOver) {
             return;
         }
@@ -663,7 +660,7 @@ public class GameManager : MonoBehaviour {
         }
     }
 
-    IEnumerator OutOfMoves() {
+    private IEnumerator OutOfMoves() {
         waitStuck = true;
         yield return new WaitForSeconds(0.5f);
         while (!canTouch && !isGameOver) {
@@ -682,7 +679,7 @@ public class GameManager : MonoBehaviour {
         PanelManager.instance.EnterPanel(PanelType.Continue);
     }
 
-    void Win() {
+    private void Win() {
         isGameOver = true;
         canTouch = false;
         currentScore += 500 * handCardList.Count;
@@ -703,7 +700,7 @@ public class GameManager : MonoBehaviour {
         StartCoroutine(ShowWin());
     }
 
-    IEnumerator ShowWin() {
+    private IEnumerator ShowWin() {
         yield return new WaitForSeconds(0.5f);
         for (int i = handCardList.Count - 1; i >= 0; i--) {
             EffectManager.instance.ShowHandCardScoreEffect(500, handCardList[i].transform.position, 1f, 1f);
@@ -785,6 +782,7 @@ public class GameManager : MonoBehaviour {
     }
     #endregion
 
+    #region Reset
     public void ResetData() {
         StopAllCoroutines();
         RecycleAllCard();
@@ -796,4 +794,5 @@ public class GameManager : MonoBehaviour {
         GameUIManager.instance.ResetData();
         TipManager.instance.ResetData();
     }
+    #endregion
 }
