@@ -768,6 +768,8 @@ public class GameManager : MonoBehaviour {
     }
 
     public IEnumerator ComboBonusNormal(int count, int type) {
+        history.Clear();
+        GameUIManager.instance.unDoButton.CloseUnDo();
         for (int i = 0; i < count; i++) {
             AddHandCard(-1, true);
             yield return new WaitForSeconds(0.2f);
@@ -775,6 +777,8 @@ public class GameManager : MonoBehaviour {
     }
 
     public IEnumerator ComboBonusJoker(int count) {
+        history.Clear();
+        GameUIManager.instance.unDoButton.CloseUnDo();
         for (int i = 0; i < count; i++) {
             AddHandCard(5, true);
             yield return new WaitForSeconds(0.2f);
