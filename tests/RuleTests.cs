@@ -309,9 +309,9 @@ public class RuleTests : Game
             PickAny();
             Assert.Equal(i == 20 ? hand + 1 : hand, gm.handCardList.Count);
         }
-        Do("tap UI_UnDoButton UnDo");                     // the bonus can't be undone and given again
-        PickAny();
-        Assert.Equal(hand + 1, gm.handCardList.Count);
+        Card twentieth = Top;
+        Do("tap UI_UnDoButton UnDo");                     // the pick that gave the bonus can't be taken back
+        Assert.Same(twentieth, Top);
     }
 
     [Fact]
@@ -370,7 +370,7 @@ public class RuleTests : Game
         }
         Back(31, 1);                                      // two lives and one minute of the third
         Assert.Equal(3, DataManager.GetStrengthCount());
-        Assert.Equal("14:00", strength.timerText.text);
+        Assert.Contains(strength.timerText.text, new[] { "14:00", "13:59" });   // the clock may pass a second
         Back(120, 2);
         Assert.Equal(5, DataManager.GetStrengthCount());
         Assert.Equal("Full", strength.timerText.text);
