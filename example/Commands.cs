@@ -236,7 +236,7 @@ namespace Example
         static IEnumerable<GameObject> Everything()
         {
             var seen = new HashSet<GameObject>();
-            foreach (var root in PlayerLoop.Roots.ToList())
+            foreach (var root in PlayerLoop.roots.ToList())
             {
                 if (root == null || root.transform.parent != null || root == Prefabs) continue;
                 foreach (var go in Tree(root)) if (seen.Add(go)) yield return go;
@@ -246,7 +246,7 @@ namespace Example
         static IEnumerable<GameObject> Tree(GameObject go)
         {
             yield return go;
-            for (int i = 0; i < go.transform.childCount; i++)
+            for (int i = 0; i < go.transform.children.Count; i++)
                 foreach (var c in Tree(go.transform.GetChild(i).gameObject)) yield return c;
         }
 
@@ -263,7 +263,7 @@ namespace Example
             var pm = PanelManager.instance;
             if (pm == null) return "";
             var open = new List<string>();
-            for (int i = 0; i < pm.transform.childCount; i++)
+            for (int i = 0; i < pm.transform.children.Count; i++)
             {
                 var c = pm.transform.GetChild(i).gameObject;
                 if (c.activeSelf && c.GetComponent<PanelBase>() != null) open.Add(c.name);

@@ -1,4 +1,4 @@
-// Stand-in for DOTween's DG.Tweening extension methods (not the real library): Play/Complete/Kill, the tween
+// Stand-in for DOTween's DG.Tweening extension methods (not the real library): Play/Complete, the tween
 // settings (SetDelay, SetEase, SetLoops, From, callbacks, Sequence.Append/AppendInterval), the Transform
 // shortcuts (DOScale, DOMove*, DOLocalMove*, DORotate, DOLocalRotate, DOPunch*, DOJump, DOPath, DOKill,
 // DOComplete) and the UI/Sprite modules (DOFade, DOFillAmount, DOAnchorPos).
@@ -20,13 +20,6 @@ namespace DG.Tweening
         public static void Complete(this Tween t)
         {
             if (t != null && t.parent == null) t.CompleteNow();
-        }
-
-        public static void Kill(this Tween t, bool complete = false)
-        {
-            if (t == null || t.parent != null) return;
-            if (complete) t.CompleteNow();
-            t.killed = true;
         }
     }
 

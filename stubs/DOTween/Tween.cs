@@ -15,11 +15,11 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public enum Ease { Unset = 0, Linear = 1, InQuad = 5, OutQuad = 6, InOutQuad = 7, InCubic = 8, InOutCubic = 10, InQuart = 11, InBack = 26, OutBack = 27 }
+    public enum Ease { Linear = 1, InQuad = 5, OutQuad = 6, InOutQuad = 7, InCubic = 8, InOutCubic = 10, InQuart = 11, InBack = 26, OutBack = 27 }
     public enum LoopType { Restart, Yoyo, Incremental }
-    public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
+    public enum RotateMode { Fast, FastBeyond360, LocalAxisAdd }
     public enum PathType { Linear, CatmullRom }
-    public enum PathMode { Ignore, Full3D, TopDown2D, Sidescroller2D }
+    public enum PathMode { Full3D }
 
     public abstract class Tween
     {

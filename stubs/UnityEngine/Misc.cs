@@ -14,10 +14,7 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        A = 97, B = 98, C = 99, D = 100, E = 101, F = 102, G = 103, H = 104, I = 105, J = 106, K = 107, L = 108, M = 109,
-        N = 110, O = 111, P = 112, Q = 113, R = 114, S = 115, T = 116, U = 117, V = 118, W = 119, X = 120, Y = 121, Z = 122,
-        UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276,
+        Escape = 27, A = 97, D = 100, G = 103,
     }
 
     public enum SystemLanguage
@@ -29,8 +26,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public class HeaderAttribute : Attribute
     {
-        public readonly string header;
-        public HeaderAttribute(string header) { this.header = header; }
+        public HeaderAttribute(string header) { }
     }
 
     public static class Application
@@ -169,10 +165,9 @@ namespace UnityEngine
             return TryGet(key, 'f', out var s) ? float.Parse(s, CultureInfo.InvariantCulture) : defaultValue;
         }
 
-        public static string GetString(string key) { return GetString(key, ""); }
-        public static string GetString(string key, string defaultValue)
+        public static string GetString(string key)
         {
-            return TryGet(key, 's', out var s) ? s : defaultValue;
+            return TryGet(key, 's', out var s) ? s : "";
         }
 
         public static void DeleteAll()
@@ -182,7 +177,8 @@ namespace UnityEngine
         }
     }
 
-    // Looks for <path>.<ext> in every folder named "Resources" below Application.dataPath.
+    // Looks for <path>.<ext> in every folder named "Resources" below Application.dataPath; each file is a TextAsset
+    // (the game's Resources hold only text).
     public static class Resources
     {
         public static Object Load(string path) { return Load<Object>(path); }
@@ -199,46 +195,17 @@ namespace UnityEngine
                 foreach (string file in Directory.GetFiles(dir, stem + ".*"))
                 {
                     if (Path.GetFileNameWithoutExtension(file) != stem || file.EndsWith(".meta")) continue;
-                    Object asset = LoadFile(file);
+                    Object asset = new TextAsset(File.ReadAllText(file)) { name = stem };
                     if (asset is T t) return t;
                 }
             }
             return null;
         }
-
-        static Object LoadFile(string file)
-        {
-            string name = Path.GetFileNameWithoutExtension(file);
-            switch (Path.GetExtension(file).ToLowerInvariant())
-            {
-                case ".png":
-                case ".jpg":
-                case ".jpeg":
-                    var tex = Texture2D.FromBytes(File.ReadAllBytes(file));
-                    tex.name = name;
-                    return tex;
-                case ".wav":
-                case ".mp3":
-                case ".ogg":
-                    return new AudioClip { name = name };
-                case ".ttf":
-                case ".otf":
-                    return new Font { name = name };
-                default:
-                    return new TextAsset(File.ReadAllText(file)) { name = name };
-            }
-        }
     }
 
     public static class Debug
     {
-        // host side: set to print Debug.Log to stderr (quiet by default)
-        public static bool echo;
-
-        public static void Log(object message)
-        {
-            if (echo) Console.Error.WriteLine(message);
-        }
+        public static void Log(object message) { }
     }
 
     public static class Screen
@@ -258,12 +225,9 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        internal Texture2D texture;
-        internal Rect rect;
-
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return new Sprite { texture = texture, rect = rect, name = texture == null ? "" : texture.name };
+            return new Sprite { name = texture == null ? "" : texture.name };
         }
     }
 
@@ -276,7 +240,7 @@ namespace UnityEngine
         public Color color = Color.white;
     }
 
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+    public enum TextureFormat { ARGB32 = 5 }
 
     public class Texture : Object
     {
@@ -354,22 +318,15 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public float volume = 1f;
-        // what was played, in order
-        public List<AudioClip> played = new List<AudioClip>();
 
-        public void PlayOneShot(AudioClip clip, float volumeScale) { played.Add(clip); }
-
-        internal override void ResetCopy() { played = new List<AudioClip>(); }
+        public void PlayOneShot(AudioClip clip, float volumeScale) { }
     }
 
     public class Animation : Behaviour
     {
-        public string lastPlayed;
-        public bool isPlaying;
-
-        public bool Play() { lastPlayed = "default"; isPlaying = true; return true; }
-        public bool Play(string animation) { lastPlayed = animation; isPlaying = true; return true; }
-        public void Stop(string name) { if (lastPlayed == name) isPlaying = false; }
+        public bool Play() { return true; }
+        public bool Play(string animation) { return true; }
+        public void Stop(string name) { }
     }
 
     public class Renderer : Component
@@ -426,32 +383,14 @@ namespace UnityEngine
     public struct RaycastHit
     {
         internal Transform hitTransform;
-        internal Vector3 hitPoint;
         public Transform transform { get { return hitTransform; } }
-        public Vector3 point { get { return hitPoint; } }
     }
 
     // An orthographic camera where one screen unit is one world unit.
     public class Camera : Behaviour
     {
-        static Camera mainCamera;
-
-        public static Camera main
-        {
-            get
-            {
-                if (mainCamera != null && mainCamera.owner != null && mainCamera.owner.activeInHierarchy) return mainCamera;
-                mainCamera = null;
-                foreach (var root in PlayerLoop.roots)
-                {
-                    var cams = root.GetComponentsInChildren<Camera>(false);
-                    if (cams.Length > 0) return mainCamera = cams[0];
-                }
-                return mainCamera = new Camera();
-            }
-        }
-
-        internal static void ForgetMain() { mainCamera = null; }
+        // the scene has no camera object: a fresh one each time
+        public static Camera main { get { return new Camera(); } }
 
         public Ray ScreenPointToRay(Vector3 pos) { return new Ray(new Vector3(pos.x, pos.y, -100000f), new Vector3(0f, 0f, 1f)); }
     }
@@ -477,7 +416,7 @@ namespace UnityEngine
                     if (found && c.z >= bestZ) continue;
                     found = true;
                     bestZ = c.z;
-                    hitInfo = new RaycastHit { hitTransform = t, hitPoint = new Vector3(ray.origin.x, ray.origin.y, c.z) };
+                    hitInfo = new RaycastHit { hitTransform = t };
                 }
             }
             return found;
@@ -505,17 +444,15 @@ namespace UnityEngine
             else errorText = "no network";
         }
 
-        public bool isDone { get { return true; } }
         public string error { get { return errorText; } }
         public string text { get { return data == null ? "" : Encoding.UTF8.GetString(data); } }
-        public byte[] bytes { get { return data ?? new byte[0]; } }
         public Texture2D texture { get { return data == null ? null : Texture2D.FromBytes(data); } }
     }
 
-    public class AndroidJavaObject
+    public class AndroidJavaClass
     {
-        internal readonly string className;
-        internal AndroidJavaObject(string className) { this.className = className; }
+        readonly string className;
+        public AndroidJavaClass(string className) { this.className = className; }
 
         public void CallStatic(string methodName, params object[] args)
         {
@@ -523,11 +460,6 @@ namespace UnityEngine
             if (args != null) foreach (var a in args) parts.Add(a == null ? "null" : Convert.ToString(a, CultureInfo.InvariantCulture));
             PlayerLoop.Record("AndroidJavaClass " + className + "." + methodName + "(" + string.Join(", ", parts) + ")");
         }
-    }
-
-    public class AndroidJavaClass : AndroidJavaObject
-    {
-        public AndroidJavaClass(string className) : base(className) { }
     }
 }
 

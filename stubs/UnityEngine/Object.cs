@@ -40,31 +40,19 @@ namespace UnityEngine
 
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
+        // the game instantiates GameObjects only
         public static T Instantiate<T>(T original) where T : Object
         {
             if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
-            if (original is GameObject go) return (T)(Object)Cloner.CloneTree(go, null);
-            if (original is Component c)
-            {
-                var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
-                Cloner.CloneTree(c.gameObject, map);
-                return (T)map[c];
-            }
-            var copy = (Object)original.MemberwiseClone();
-            copy.destroyed = false;
-            copy.name = original.name + "(Clone)";
-            return (T)copy;
+            return (T)(Object)Cloner.CloneTree((GameObject)(Object)original);
         }
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             T copy = Instantiate(original);
-            Transform t = copy is GameObject g ? g.transform : (copy as Component)?.transform;
-            if (t != null)
-            {
-                t.position = position;
-                t.rotation = rotation;
-            }
+            Transform t = ((GameObject)(Object)copy).transform;
+            t.position = position;
+            t.rotation = rotation;
             return copy;
         }
 
@@ -83,8 +71,6 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal RectTransform rect;
         internal bool activeSelfValue = true;
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name)
         {
@@ -177,42 +163,14 @@ namespace UnityEngine
             return false;
         }
 
-        // "/a/b" is a path from the scene roots; "a/b" matches the end of an object's path; a plain name
-        // matches any object with that name. Only active objects are found, as in Unity.
+        // the first active object with that name, depth first from the scene roots, as in Unity (no paths:
+        // the game finds only "SystemNotify")
         public static GameObject Find(string name)
         {
-            if (string.IsNullOrEmpty(name)) return null;
-            bool rooted = name.StartsWith("/");
-            string[] parts = name.Trim('/').Split('/');
             foreach (var root in PlayerLoop.roots.ToArray())
-            {
-                var found = FindIn(root, parts, rooted);
-                if (found != null) return found;
-            }
+                foreach (var t in root.GetComponentsInChildren<Transform>())
+                    if (t.owner.name == name) return t.owner;
             return null;
-        }
-
-        static GameObject FindIn(GameObject go, string[] parts, bool rooted)
-        {
-            if (!go.activeInHierarchy) return null;
-            if (go.name == parts[parts.Length - 1] && PathEndsWith(go, parts, rooted)) return go;
-            foreach (var child in go.rect.children.ToArray())
-            {
-                var found = FindIn(child.owner, parts, rooted);
-                if (found != null) return found;
-            }
-            return null;
-        }
-
-        static bool PathEndsWith(GameObject go, string[] parts, bool rooted)
-        {
-            Transform t = go.rect;
-            for (int i = parts.Length - 1; i >= 0; i--)
-            {
-                if (t == null || t.owner.name != parts[i]) return false;
-                t = t.parentTransform;
-            }
-            return !rooted || t == null;
         }
     }
 
@@ -245,9 +203,9 @@ namespace UnityEngine
     {
         static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
 
-        internal static GameObject CloneTree(GameObject original, Dictionary<object, object> map)
+        internal static GameObject CloneTree(GameObject original)
         {
-            map = map ?? new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
+            var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             var copies = new List<Component>();
             GameObject root = CopyObject(original, null, map, copies);
             root.name = original.name + "(Clone)";

@@ -19,8 +19,6 @@ namespace UnityEngine
         public static readonly List<string> Errors = new List<string>();
         public static Action<string> OnMessage;
 
-        public static IEnumerable<GameObject> Roots { get { return roots.ToArray(); } }
-
         // ---- state ----
         internal const float FrameTime = 1f / 30f;
         const float Eps = 1e-4f;
@@ -97,7 +95,6 @@ namespace UnityEngine
             time = 0f;
             frame = 0;
             loading = true;
-            Camera.ForgetMain();
             PlayerPrefs.Reload();
         }
 

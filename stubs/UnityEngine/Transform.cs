@@ -30,8 +30,6 @@ namespace UnityEngine
             set { SetParent(value); }
         }
 
-        public int childCount { get { return children.Count; } }
-
         public Transform GetChild(int index) { return children[index]; }
 
         // Unity's SetParent(p) keeps the world position, scale and rotation.

@@ -82,7 +82,6 @@ namespace UnityEngine.UI
         public ButtonClickedEvent onClick
         {
             get { return onClickValue; }
-            set { onClickValue = value; }
         }
     }
 
