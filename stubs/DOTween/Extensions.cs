@@ -80,14 +80,26 @@ namespace DG.Tweening
             return Tweens.Make(target, () => target.position, v => target.position = v, endValue, duration, Lerp);
         }
 
+        // DOMoveX/Y and DOLocalMoveX/Y: one axis (x, or y if 'y') of the position (the local one if 'local')
+        static Tweener MoveAxis(Transform target, bool local, bool y, float endValue, float duration)
+        {
+            Func<Vector3> get = () => local ? target.localPosition : target.position;
+            return Tweens.Make(target, () => y ? get().y : get().x, v =>
+            {
+                Vector3 p = get();
+                if (y) p.y = v; else p.x = v;
+                if (local) target.localPosition = p; else target.position = p;
+            }, endValue, duration, Lerp);
+        }
+
         public static Tweener DOMoveX(this Transform target, float endValue, float duration, bool snapping = false)
         {
-            return Tweens.Make(target, () => target.position.x, v => { var p = target.position; p.x = v; target.position = p; }, endValue, duration, Lerp);
+            return MoveAxis(target, false, false, endValue, duration);
         }
 
         public static Tweener DOMoveY(this Transform target, float endValue, float duration, bool snapping = false)
         {
-            return Tweens.Make(target, () => target.position.y, v => { var p = target.position; p.y = v; target.position = p; }, endValue, duration, Lerp);
+            return MoveAxis(target, false, true, endValue, duration);
         }
 
         public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
@@ -97,12 +109,12 @@ namespace DG.Tweening
 
         public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration, bool snapping = false)
         {
-            return Tweens.Make(target, () => target.localPosition.x, v => { var p = target.localPosition; p.x = v; target.localPosition = p; }, endValue, duration, Lerp);
+            return MoveAxis(target, true, false, endValue, duration);
         }
 
         public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false)
         {
-            return Tweens.Make(target, () => target.localPosition.y, v => { var p = target.localPosition; p.y = v; target.localPosition = p; }, endValue, duration, Lerp);
+            return MoveAxis(target, true, true, endValue, duration);
         }
 
         // Fast: to the given angles the short way; the other modes add the vector to the current angles
@@ -253,14 +265,20 @@ namespace DG.Tweening
             return Tweens.Make(target, () => target.anchoredPosition3D, v => target.anchoredPosition3D = v, endValue, duration, Vector3.LerpUnclamped);
         }
 
+        // DOFade's one body: the alpha of a color
+        internal static Tweener Fade(Component target, Func<Color> get, Action<Color> set, float endValue, float duration)
+        {
+            return Tweens.Make(target, () => get().a, v => { var c = get(); c.a = v; set(c); }, endValue, duration, Lerp);
+        }
+
         public static Tweener DOFade(this Image target, float endValue, float duration)
         {
-            return Tweens.Make(target, () => target.color.a, v => { var c = target.color; c.a = v; target.color = c; }, endValue, duration, Lerp);
+            return Fade(target, () => target.color, c => target.color = c, endValue, duration);
         }
 
         public static Tweener DOFade(this Text target, float endValue, float duration)
         {
-            return Tweens.Make(target, () => target.color.a, v => { var c = target.color; c.a = v; target.color = c; }, endValue, duration, Lerp);
+            return Fade(target, () => target.color, c => target.color = c, endValue, duration);
         }
 
         public static Tweener DOFillAmount(this Image target, float endValue, float duration)
@@ -274,8 +292,7 @@ namespace DG.Tweening
     {
         public static Tweener DOFade(this SpriteRenderer target, float endValue, float duration)
         {
-            return Tweens.Make(target, () => target.color.a, v => { var c = target.color; c.a = v; target.color = c; }, endValue, duration,
-                (a, b, t) => a + (b - a) * t);
+            return DOTweenModuleUI.Fade(target, () => target.color, c => target.color = c, endValue, duration);
         }
     }
 }

@@ -57,18 +57,12 @@ namespace DG.Tweening
             if (!started)
             {
                 if (position < delay - Eps) return false;
-                started = true;
-                startedDelay = delay;
-                Startup();
-                TweenManager.Call(onStart, this, "OnStart");
+                Begin();
             }
             float e = Math.Max(0f, position - startedDelay);
             if (!Infinite && e >= FullLength - Eps)
             {
-                Evaluate(FullLength);
-                TweenManager.Call(onUpdate, this, "OnUpdate");
-                completed = true;
-                TweenManager.Call(onComplete, this, "OnComplete");
+                Finish(FullLength);
                 return true;
             }
             Evaluate(e);
@@ -80,13 +74,7 @@ namespace DG.Tweening
         internal void CompleteNow()
         {
             if (killed || completed) return;
-            if (!started)
-            {
-                started = true;
-                startedDelay = delay;
-                Startup();
-                TweenManager.Call(onStart, this, "OnStart");
-            }
+            if (!started) Begin();
             float end = FullLength;
             if (Infinite)
             {
@@ -94,11 +82,26 @@ namespace DG.Tweening
                 end = duration <= 0f ? 0f : ((float)Math.Floor(e / duration) + 1f) * duration - 1e-5f;
             }
             CompleteChildren();
+            Finish(end);
+            killed = true;
+        }
+
+        // the start step: start values captured, OnStart
+        void Begin()
+        {
+            started = true;
+            startedDelay = delay;
+            Startup();
+            TweenManager.Call(onStart, this, "OnStart");
+        }
+
+        // the finish step: the value at 'end', OnUpdate, completed, OnComplete
+        void Finish(float end)
+        {
             Evaluate(end);
             TweenManager.Call(onUpdate, this, "OnUpdate");
             completed = true;
             TweenManager.Call(onComplete, this, "OnComplete");
-            killed = true;
         }
 
         internal virtual void CompleteChildren() { }

@@ -155,11 +155,7 @@ namespace UnityEngine
             {
                 if (!(c is MonoBehaviour mb)) continue;
                 StopCoroutines(mb);
-                if (mb.enableSent)
-                {
-                    mb.enableSent = false;
-                    CallMessage(mb, "OnDisable");
-                }
+                SendDisable(mb);
             }
             foreach (var child in go.rect.children.ToArray()) Deactivate(child.owner);
         }
@@ -168,11 +164,15 @@ namespace UnityEngine
         {
             if (loading || mb.destroyed || !mb.owner.activeInHierarchy) return;
             if (mb.enabledValue) SendAwakeAndEnable(mb);
-            else if (mb.enableSent)
-            {
-                mb.enableSent = false;
-                CallMessage(mb, "OnDisable");
-            }
+            else SendDisable(mb);
+        }
+
+        // OnDisable, once per OnEnable
+        static void SendDisable(MonoBehaviour mb)
+        {
+            if (!mb.enableSent) return;
+            mb.enableSent = false;
+            CallMessage(mb, "OnDisable");
         }
 
         static MethodInfo FindMethod(Type type, string name)
@@ -253,11 +253,7 @@ namespace UnityEngine
                 CollectTree(go, tree);
                 foreach (var g in tree)
                     foreach (var c in g.components.ToArray())
-                        if (c is MonoBehaviour mb && mb.enableSent)
-                        {
-                            mb.enableSent = false;
-                            CallMessage(mb, "OnDisable");
-                        }
+                        if (c is MonoBehaviour mb) SendDisable(mb);
                 foreach (var g in tree)
                     foreach (var c in g.components.ToArray())
                         if (c is MonoBehaviour mb && mb.awoken) CallMessage(mb, "OnDestroy");
@@ -274,11 +270,7 @@ namespace UnityEngine
                 if (comp is MonoBehaviour mb)
                 {
                     StopCoroutines(mb);
-                    if (mb.enableSent)
-                    {
-                        mb.enableSent = false;
-                        CallMessage(mb, "OnDisable");
-                    }
+                    SendDisable(mb);
                     if (mb.awoken) CallMessage(mb, "OnDestroy");
                 }
                 comp.owner.components.Remove(comp);
