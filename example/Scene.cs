@@ -85,12 +85,12 @@ namespace Example
 
         // ---------------------------------------------------------------- encrypt (build step)
 
-        // Map/LevelNNN.xml -> Assets/Resources/Map/LevelNNN.txt by the project's own EncryptData.
+        // Map/LevelNNN.xml -> Resources/Map/LevelNNN.txt (below the Assets folder) by the project's own EncryptData.
         public static bool Encrypt()
         {
             PlayerLoop.Reset();
             string map = Path.GetFullPath(Path.Combine(Application.dataPath, "../Map"));
-            string outDir = Path.Combine(Application.dataPath, "Assets/Resources/Map");
+            string outDir = Path.Combine(Application.dataPath, "Resources/Map");
             Directory.CreateDirectory(outDir);
             new GameObject("EncryptData").AddComponent<EncryptData>();
             PlayerLoop.Begin();

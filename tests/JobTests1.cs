@@ -331,6 +331,9 @@ public class JobTests1 : Game
     {
         ToMap();
         var notify = Host.Find("SystemNotify").GetComponent<SystemNotify>();
+        Do("key G");                                    // no key grants gold or wipes the saved data
+        Do("key D");
+        Assert.Equal((0, 0, 1), (DataManager.GetGoldCount(), DataManager.GetToolCount(0), PlayerPrefs.GetInt("First")));
 
         Do("tap Gold ButtonAdd");
         Assert.Equal("GoldShop", Panel);

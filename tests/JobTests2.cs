@@ -147,8 +147,10 @@ public class JobTests2 : Game
         Do("tap PoolCapacity Exit");
         Do("tap Fish Exit");
 
-        // 3 hours pass (the clock is real: the fish's saved time goes back); the fish shows its status each minute
+        // a year and 3 hours pass, over New Year (the clock is real: the fish's saved time goes back to a later day
+        // of the year than today); the fish shows its status each minute
         PlayerPrefs.SetInt("0Fish1Hour", PlayerPrefs.GetInt("0Fish1Hour") - 3);
+        PlayerPrefs.SetInt("0Fish1Day", DateTime.Now.AddDays(1).DayOfYear);
         Do("wait 61");
         Assert.True(FishSpawn.instance.collectButton.gameObject.activeSelf);
         Do("tap FishSpawn Collect");
@@ -156,6 +158,8 @@ public class JobTests2 : Game
         Assert.Equal(400, DataManager.GetGoldSilverCount());  // one full round of fish 0: 400 silver
         Assert.False(FishSpawn.instance.collectButton.gameObject.activeSelf);
 
+        PlayerPrefs.SetFloat("0Fish1Hunger", 1);             // fed full last year, on a later day of the year: hungry today
+        PlayerPrefs.SetInt("0Fish1HungerDay", DateTime.Now.AddDays(1).DayOfYear);
         Do("tap FishSceneButton FoodButton");
         Do("tap FoodSlot Buy 0");                            // it is hungry now: food for 200 silver
         Assert.Equal(200, DataManager.GetGoldSilverCount());
@@ -285,12 +289,12 @@ public class JobTests2 : Game
         try { Assert.True(Host.Encrypt()); }                 // the build step: the project's EncryptData
         finally { Application.dataPath = keep; }
 
-        var made = Directory.GetFiles(Path.Combine(assets, "Assets/Resources/Map"), "Level*.txt");
+        var made = Directory.GetFiles(Path.Combine(assets, "Resources/Map"), "Level*.txt");
         Assert.Equal(LevelButtonManager.levelCount, made.Length);
         for (int i = 1; i <= LevelButtonManager.levelCount; i++)
         {
             string name = "Level" + i.ToString("D3");
-            string text = File.ReadAllText(Path.Combine(assets, "Assets/Resources/Map", name + ".txt"));
+            string text = File.ReadAllText(Path.Combine(assets, "Resources/Map", name + ".txt"));
             Assert.DoesNotContain("<LevelData>", text);
             Assert.Equal(File.ReadAllText(Path.Combine(source, name + ".xml")), EncryptData.DecryptString(text, "CHANGEME"));
         }

@@ -374,6 +374,10 @@ public class RuleTests : Game
         Back(120, 2);
         Assert.Equal(5, DataManager.GetStrengthCount());
         Assert.Equal("Full", strength.timerText.text);
+        PlayerPrefs.SetInt("Strength", 1);                // last saved a year ago, on a later day of the year than today
+        PlayerPrefs.SetInt("StrengthDay", DateTime.Now.AddDays(1).DayOfYear);
+        Do("wait 1.5");
+        Assert.Equal(5, DataManager.GetStrengthCount());
     }
 
     [Fact]

@@ -27,9 +27,10 @@ public class EncryptData : MonoBehaviour {
             FileStream filestream = new FileStream(path, FileMode.Open, FileAccess.Read);
             StreamReader sr = new StreamReader(filestream);
             string xml = sr.ReadToEnd();
+            sr.Close();
             XmlDocument doc = new XmlDocument();
 
-            FileStream fs1 = new FileStream(Application.dataPath + "/Assets/Resources/Map/" + nameString + ".txt", FileMode.Create, FileAccess.Write);//创建写入文件 
+            FileStream fs1 = new FileStream(Application.dataPath + "/Resources/Map/" + nameString + ".txt", FileMode.Create, FileAccess.Write);//创建写入文件 
             StreamWriter sw1 = new StreamWriter(fs1);
             string input = EncryptString(xml, "CHANGEME");
             sw1.Write(input);//开始写入值

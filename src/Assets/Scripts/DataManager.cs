@@ -66,17 +66,26 @@ public class DataManager : MonoBehaviour
 
     void Update()
     {
-        if (Input.GetKeyDown(KeyCode.D))
+        if (isTest && Input.GetKeyDown(KeyCode.D))
         {
             PlayerPrefs.DeleteAll();
         }
 
-        if (Input.GetKeyDown(KeyCode.G))
+        if (isTest && Input.GetKeyDown(KeyCode.G))
         {
             DataManager.ChangeGoldCount(9999);
             DataManager.ChangeToolCount(0, 9);
             DataManager.ChangeToolCount(1, 9);
         }
+    }
+
+    /// <summary>
+    /// 获取记录的那天（一年中的第几天）到今天过去的天数，跨年也算
+    /// </summary>
+    public static int GetPassDay(int dayOfYear)
+    {
+        int passDay = DateTime.Now.DayOfYear - dayOfYear;
+        return passDay < 0 ? passDay + (DateTime.IsLeapYear(DateTime.Now.Year - 1) ? 366 : 365) : passDay;
     }
 
     #region 初始化配置
@@ -511,11 +520,11 @@ public class DataManager : MonoBehaviour
 
         if (isTest == true)
         {
-            diffTimer = (DateTime.Now.DayOfYear - PlayerPrefs.GetInt(fishType + "Fish" + fishIndex + "Day")) * 24 * 60 * 60 + (DateTime.Now.Hour - PlayerPrefs.GetInt(fishType + "Fish" + fishIndex + "Hour")) * 60 * 60 + (DateTime.Now.Minute - PlayerPrefs.GetInt(fishType + "Fish" + fishIndex + "Minute")) * 60 + (DateTime.Now.Second - PlayerPrefs.GetInt(fishType + "Fish" + fishIndex + "Second"));
+            diffTimer = GetPassDay(PlayerPrefs.GetInt(fishType + "Fish" + fishIndex + "Day")) * 24 * 60 * 60 + (DateTime.Now.Hour - PlayerPrefs.GetInt(fishType + "Fish" + fishIndex + "Hour")) * 60 * 60 + (DateTime.Now.Minute - PlayerPrefs.GetInt(fishType + "Fish" + fishIndex + "Minute")) * 60 + (DateTime.Now.Second - PlayerPrefs.GetInt(fishType + "Fish" + fishIndex + "Second"));
         }
         else
         {
-            diffTimer = (DateTime.Now.DayOfYear - PlayerPrefs.GetInt(fishType + "Fish" + fishIndex + "Day")) * 24 * 60 + (DateTime.Now.Hour - PlayerPrefs.GetInt(fishType + "Fish" + fishIndex + "Hour")) * 60 + (DateTime.Now.Minute - PlayerPrefs.GetInt(fishType + "Fish" + fishIndex + "Minute"));
+            diffTimer = GetPassDay(PlayerPrefs.GetInt(fishType + "Fish" + fishIndex + "Day")) * 24 * 60 + (DateTime.Now.Hour - PlayerPrefs.GetInt(fishType + "Fish" + fishIndex + "Hour")) * 60 + (DateTime.Now.Minute - PlayerPrefs.GetInt(fishType + "Fish" + fishIndex + "Minute"));
         }
 
         return diffTimer;
@@ -569,7 +578,7 @@ public class DataManager : MonoBehaviour
     /// </summary>
     public static float GetFishHunger(int fishType, int fishIndex)
     {
-        if (DateTime.Now.DayOfYear > PlayerPrefs.GetInt(fishType + "Fish" + fishIndex + "HungerDay"))
+        if (GetPassDay(PlayerPrefs.GetInt(fishType + "Fish" + fishIndex + "HungerDay")) > 0)
         {
             SetFishHunger(fishType, fishIndex, 0);
             PlayerPrefs.SetInt(fishType + "Fish" + fishIndex + "HungerDay", DateTime.Now.DayOfYear);

@@ -129,7 +129,7 @@ public class PanelDaily : PanelBase {
 
     private int GetDay()
     {
-        if (System.DateTime.Now.DayOfYear - PlayerPrefs.GetInt("DailyBonusDayOfYear") == 1)
+        if (DataManager.GetPassDay(PlayerPrefs.GetInt("DailyBonusDayOfYear")) == 1)
         {
             if (PlayerPrefs.GetInt("DailyBonusDayIndex") < 7)
             {
@@ -146,8 +146,8 @@ public class PanelDaily : PanelBase {
                 }
             }
         }
-        else if (System.DateTime.Now.DayOfYear - PlayerPrefs.GetInt("DailyBonusDayOfYear") > 1 ||
-                 System.DateTime.Now.DayOfYear - PlayerPrefs.GetInt("DailyBonusDayOfYear") < 0)
+        else if (DataManager.GetPassDay(PlayerPrefs.GetInt("DailyBonusDayOfYear")) > 1 ||
+                 DataManager.GetPassDay(PlayerPrefs.GetInt("DailyBonusDayOfYear")) < 0)
         {
             PlayerPrefs.SetInt("DailyBonusDayOfYear", System.DateTime.Now.DayOfYear);
             PlayerPrefs.SetInt("DailyBonusDayIndex", 1);

@@ -14,6 +14,10 @@ public class Strength : MonoBehaviour {
         instance = this;
         DataManager.OnStrengthChange += ShowStrength;
     }
+    void OnDestroy()
+    {
+        DataManager.OnStrengthChange -= ShowStrength;
+    }
     void OnEnable()
     {
         ShowStrength();
@@ -30,7 +34,7 @@ public class Strength : MonoBehaviour {
     }
     IEnumerator Timer()
     {
-        int passedSecond = (System.DateTime.Now.DayOfYear - PlayerPrefs.GetInt("StrengthDay")) * 24 * 60 * 60 +
+        int passedSecond = DataManager.GetPassDay(PlayerPrefs.GetInt("StrengthDay")) * 24 * 60 * 60 +
             (System.DateTime.Now.Hour - PlayerPrefs.GetInt("StrengthHour")) * 60 * 60 +
             (System.DateTime.Now.Minute - PlayerPrefs.GetInt("StrengthMinute")) * 60 +
             (System.DateTime.Now.Second - PlayerPrefs.GetInt("StrengthSecond"));
