@@ -254,7 +254,8 @@ public class JobTests1 : Game
         PlayLevel(3);
         DrawToTheEnd();
         Assert.Equal("Continue", Panel);
-        Do("tap Continue Buy");                         // five more cards for 36 gold
+        Host.Find("Continue").GetComponent<PanelContinue>().Buy();   // a double tap: the second comes as the panel leaves
+        Do("tap Continue Buy");                         // five more cards for 36 gold, once
         Do("wait 6");
         Assert.Equal(4, DataManager.GetGoldCount());
         Assert.Equal(5, gm.handCardList.Count);

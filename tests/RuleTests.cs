@@ -106,6 +106,7 @@ public class RuleTests : Game
             "vine" => () => c.isVine,
             "moss up/down" => () => c.isMossUpDown,
             "vine up/down" => () => c.isVineUpDown,
+            "leaf" => () => c.isLeaf,
             _ => () => c.isMoss,
         };
         Assert.True(overlay() && !c.isPressed && !c.isBack, kind);
@@ -119,6 +120,14 @@ public class RuleTests : Game
         Do("click " + name);
         Assert.False(OnTable(c));
         Assert.Equal(100, gm.currentScore);
+
+        var table = gm.tableCardList.Select(g => g.GetComponent<Card>()).ToList();
+        Do("key Escape");                                 // given up: the cards go back to the pool, their overlays with them
+        Do("tap Pause QiutLevel");
+        Do("tap QuitLevel GiveUp");
+        Do("wait 2");
+        Do("tap Fail Exit");
+        Assert.All(table, k => Assert.False(k.isLeaf || k.isMossUpDown || k.isVineUpDown || k.upDownValue != 0, kind));
     }
 
     [Fact]
@@ -312,6 +321,24 @@ public class RuleTests : Game
         Card twentieth = Top;
         Do("tap UI_UnDoButton UnDo");                     // the pick that gave the bonus can't be taken back
         Assert.Same(twentieth, Top);
+    }
+
+    [Fact]
+    public void ComboTip_OneTapEndsIt_AndLeavesTheMagicPicksTipAfterIt()
+    {
+        DataManager.SetToolStatus(1, false);
+        DataManager.ChangeToolCount(1, 1);
+        PlayLevel(4);                                     // the first combo level shows its tip
+        var mask = TipManager.instance.mask.gameObject;
+        Assert.True(mask.activeSelf);
+        Do("click hand");
+        Do("wait 1");
+        Assert.False(mask.activeSelf);
+        Do("tap UI_ToolInPlay UseTool 1");                // the magic pick's tip: only the free cards can be tapped
+        Do("click hand");
+        Do("wait 1");
+        Assert.True(mask.activeSelf);
+        Assert.False(gm.handCardList[gm.handCardList.Count - 1].GetComponent<BoxCollider>().enabled);
     }
 
     [Fact]

@@ -143,6 +143,7 @@ public class UI_StarSlider : MonoBehaviour {
 		for (int i = 0; i < star.Length; i++) {
 			star[i].SetActive (false);
 		}
+		slider.DOKill();
 		slider.fillAmount = 0;
 		sliderTween.Clear();
 	}

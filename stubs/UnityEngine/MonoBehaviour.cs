@@ -43,6 +43,8 @@ namespace UnityEngine
 
         public void StopAllCoroutines() { PlayerLoop.StopCoroutines(this); }
 
+        public void StopCoroutine(Coroutine routine) { routine.done = true; }
+
         public void Invoke(string methodName, float time) { PlayerLoop.AddInvoke(this, methodName, time, 0f, false); }
 
         public void InvokeRepeating(string methodName, float time, float repeatRate)

@@ -53,7 +53,7 @@ public class EffectManager : MonoBehaviour
         temp.transform.DOMoveY(temp.transform.position.y + moveDis, time).SetEase(Ease.OutQuad).Play();
         for (int i = 0; i < num_ShowScore.image.Length; i++)
         {
-            num_ShowScore.image[i].DOFade(0, fadeTime).SetDelay(fadeTime).Play();
+            num_ShowScore.image[i].DOFade(0, fadeTime).SetDelay(time).Play();
         }
         Destroy(temp, time + fadeTime);
     }
@@ -76,7 +76,7 @@ public class EffectManager : MonoBehaviour
     {
         pos = pos + new Vector3(3, -2.5f, 0);
         GameObject temp = Instantiate(tool2AniPrefab, pos + new Vector3(2, 0, 0), Quaternion.identity) as GameObject;
-        temp.transform.DOJump(pos, pos.y + 2, 1, time).Play();
+        temp.transform.DOJump(pos, 2, 1, time).Play();
         temp.transform.DORotate(new Vector3(0, 0, 60), time, RotateMode.LocalAxisAdd).SetEase(Ease.InBack).Play();
         Destroy(temp, time + 0.3f);
     }

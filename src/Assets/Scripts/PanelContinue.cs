@@ -323,6 +323,8 @@ public class PanelContinue : PanelBase
 
     public void Use()
     {
+        if (!PanelManager.instance.panelStack.Contains(this))
+            return;//面板已经退出，再按无效
         SystemPorting.OpenMid(false);
         base.OnExit();
         PanelManager.instance.panelStack.Clear();
@@ -345,6 +347,8 @@ public class PanelContinue : PanelBase
 
     public void Buy()
     {
+        if (!PanelManager.instance.panelStack.Contains(this))
+            return;//面板已经退出，再按无效
         SystemPorting.OpenMid(false);
         if (DataManager.GetGoldCount() >= price)
         {

@@ -1010,7 +1010,7 @@ public class Card : MonoBehaviour
     public void SetLeaf(bool showLeaf, bool isAni, int leafIndex)
     {
         specialValue = leafIndex;
-        isMoss = showLeaf;
+        isLeaf = showLeaf;
         if (showLeaf)
         {
             topEffect.sprite = leafSprite[leafIndex];
@@ -1131,7 +1131,7 @@ public class Card : MonoBehaviour
         }
         else
         {
-            AudioManager.instance.PlaySound(SoundName.BreakMoss);
+            AudioManager.instance.PlaySound(SoundName.BreakVine);
 
             if (isAni)
             {
@@ -1213,6 +1213,10 @@ public class Card : MonoBehaviour
         isVine = false;
         isChain = false;
         isKelp = false;
+        isLeaf = false;
+        isMossUpDown = false;
+        isVineUpDown = false;
+        upDownValue = 0;
     }
 
     public void SetLayer(int index)

@@ -91,7 +91,7 @@ public class PanelFail : PanelBase {
             if (GameManager.instance.targetCombo > 0) {
                 comboTarget.SetActive(true);
                 goList.Add(comboTarget);
-                for (int i = 1; i < cardTarget.Length + 1; i++) {
+                for (int i = 1; i < cardTarget.Length; i++) {
                     if (i < GameManager.instance.targetCard + 1) {
                         cardTarget[i].SetActive(true);
                         goList.Add(cardTarget[i]);

@@ -28,6 +28,7 @@ public class TipManager : MonoBehaviour
     {
         if (isComboTip&&Input.GetMouseButtonDown(0))
         {
+            isComboTip = false;
             ExitComboTip();
         }
         if (isBlueTip && Input.GetMouseButtonDown(0))
@@ -248,10 +249,12 @@ public class TipManager : MonoBehaviour
     {
        
         tipLight.GetComponent<SpriteRenderer>().DOKill(false);
+        tipLight.transform.GetChild(1).GetComponent<SpriteRenderer>().DOKill(false);
         tipLight.SetActive(false);
         tipLight.transform.position =new Vector3(0,1000,0);
         tipLight.transform.eulerAngles =new Vector3(0,-180,0);
         tipLight.GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 0);
+        tipLight.transform.GetChild(1).GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 0);
         tipLightPool.Push(tipLight);
     }
     public void ResetData()

@@ -233,8 +233,6 @@ public class GameManager : MonoBehaviour {
             card.transform.DOKill();
             card.topEffect.DOKill();
             card.bottomEffect.DOKill();
-            card.isMossUpDown = card.isVineUpDown = card.isLeaf = false;
-            card.upDownValue = 0;
             card.OnRecycle();
             pool.Push(card);
         }
@@ -300,8 +298,8 @@ public class GameManager : MonoBehaviour {
     private static bool HasOverlay(Card card) {
         switch (card.cardType) {
             case CardType.Bandage: return card.isbandage;
-            case CardType.Moss:
-            case CardType.Leaf: return card.isMoss;
+            case CardType.Moss: return card.isMoss;
+            case CardType.Leaf: return card.isLeaf;
             case CardType.Vine: return card.isVine;
             case CardType.MossUpDown: return card.isMossUpDown;
             case CardType.VineUpDown: return card.isVineUpDown;

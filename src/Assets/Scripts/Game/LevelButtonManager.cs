@@ -51,6 +51,9 @@ public class LevelButtonManager : MonoBehaviour {
     }
 
     public void MoveMapFast(int index) {
+        if (index % buttonCount == 0) {
+            index += 1;
+        }
         GetComponent<RectTransform>().anchoredPosition3D = originalPos;
         canMove = false;
         ShowMap(index);

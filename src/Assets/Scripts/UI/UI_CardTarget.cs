@@ -23,6 +23,7 @@ public class UI_CardTarget : MonoBehaviour
     public GameObject harmmer;
     public GameObject harmmerEffect;
     public GameObject fallPos;
+    Coroutine[] fishAniCoroutine = new Coroutine[5];
 
     public Text targetComboText;
 
@@ -103,7 +104,7 @@ public class UI_CardTarget : MonoBehaviour
         {
             for (int i = 1; i <= GameManager.instance.blueCardCount; i++)
             {
-                targetCard[i].GetComponent<Image>().sprite = cardSprite[1];
+                targetCard[GameManager.instance.targetCombo > 0 ? i + 1 : i].GetComponent<Image>().sprite = cardSprite[1];
             }
         }
 
@@ -141,12 +142,12 @@ public class UI_CardTarget : MonoBehaviour
             if (isShow)
             {
                 targetFishList[index - 1].GetComponentInChildren<FishAniPlay>().Swim();
-                StartCoroutine(FishAni(targetFishList[index - 1], index - 1));
+                fishAniCoroutine[index - 1] = StartCoroutine(FishAni(targetFishList[index - 1], index - 1));
             }
             else
             {
                 targetFishList[index - 1].GetComponentInChildren<FishAniPlay>().Flow();
-                StopAllCoroutines();
+                StopCoroutine(fishAniCoroutine[index - 1]);
                 targetIceList[index - 1].SetActive(true);
                 targetFishList[index - 1].transform.DOKill();
                 targetFishList[index - 1].transform.localPosition = fishOriginalPos[index - 1];
