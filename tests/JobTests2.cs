@@ -201,6 +201,10 @@ public class JobTests2 : Game
         Assert.Equal("French", PlayerPrefs.GetString("Language"));
         Assert.Equal("Paramètres", Host.Find("Pause/Panel/Title").GetComponent<UnityEngine.UI.Text>().text);
         Assert.Equal("Jouer", Host.Find("playButton/Text").GetComponent<UnityEngine.UI.Text>().text);
+        PlayerPrefs.SetString("Language", "Spanish");       // as saved in an earlier session
+        Do("tap Pause Language");
+        Do("tap Language Done");                             // nothing chosen: the saved language stays
+        Assert.Equal("Spanish", PlayerPrefs.GetString("Language"));
 
         int from = PlayerLoop.Messages.Count;
         Do("tap Pause QiutGame");                            // no exit ad offline (no Download panel): the platform's exit dialog
@@ -212,15 +216,23 @@ public class JobTests2 : Game
 
         ToMap();
         Do("key Escape");
+        var logo = Host.Find("MainScene").GetComponent<UI_MainSceneAni>().logo.transform;
+        for (int i = 0; i < 40 && logo.localPosition.y > -10; i++) Do("wait 0.2");   // the logo's endless bob, low
         Do("tap Pause MainMenu");
         Assert.Equal(SceneType.Main, SceneManager.instance.nowScene);
         Assert.Equal("none", Panel);
+        Do("wait 0.45");                                     // its drop-in ends where it first stood
+        Assert.InRange(logo.localPosition.y, -1f, 1f);
     }
 
     [Fact]
     public void Job15_RateShareVideo_PlatformMessagesGrantNothing()
     {
         ToMap();
+        Do("key Escape");                                    // to the main menu and back: the rate icon listens once
+        Do("tap Pause MainMenu");
+        ToMap();
+        Assert.Single(PanelRate.OnRate.GetInvocationList());
         int from = PlayerLoop.Messages.Count;
         Do("tap GoodIcon Rate");
         Assert.Equal("Rate", Panel);

@@ -11,6 +11,11 @@ public class ChangePosByLanguage : MonoBehaviour {
         ChangePos();
     }
 
+    void OnDestroy()
+    {
+        DataManager.OnChangeLanguage -= ChangePos;
+    }
+
     void ChangePos()
     {
         switch (PlayerPrefs.GetString("Language"))

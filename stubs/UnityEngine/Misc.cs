@@ -447,6 +447,8 @@ namespace UnityEngine
         public string error { get { return errorText; } }
         public string text { get { return data == null ? "" : Encoding.UTF8.GetString(data); } }
         public Texture2D texture { get { return data == null ? null : Texture2D.FromBytes(data); } }
+
+        public void Dispose() { }
     }
 
     public class AndroidJavaClass
@@ -460,6 +462,8 @@ namespace UnityEngine
             if (args != null) foreach (var a in args) parts.Add(a == null ? "null" : Convert.ToString(a, CultureInfo.InvariantCulture));
             PlayerLoop.Record("AndroidJavaClass " + className + "." + methodName + "(" + string.Join(", ", parts) + ")");
         }
+
+        public void Dispose() { }
     }
 }
 

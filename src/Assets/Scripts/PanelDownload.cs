@@ -60,9 +60,9 @@ public class PanelDownload : PanelBase
             }
             PlayerPrefs.SetInt("AdCount", index);
 
-            Texture2D texture = new Texture2D(480, 853);
+            Texture2D texture = null;
 
-            WWW loadLoaclTextrue = new WWW("file:///" + Application.persistentDataPath + data[index * 2 - 2].Split('=')[1] + ".png");
+            WWW loadLoaclTextrue = new WWW("file:///" + System.IO.Path.Combine(Application.persistentDataPath, System.IO.Path.GetFileName(data[index * 2 - 2].Split('=')[1] + ".png")));
             yield return loadLoaclTextrue;
             bool isLoadTextrue = true;
             if (loadLoaclTextrue.error == null)
@@ -76,7 +76,7 @@ public class PanelDownload : PanelBase
                 if (textruePath.error == null)
                 {
                     texture = textruePath.texture;
-                    string savePath = Application.persistentDataPath + data[index * 2 - 2].Split('=')[1] + ".png";
+                    string savePath = System.IO.Path.Combine(Application.persistentDataPath, System.IO.Path.GetFileName(data[index * 2 - 2].Split('=')[1] + ".png"));
                     var bytes = texture.EncodeToPNG();
                     System.IO.File.WriteAllBytes(savePath, bytes);
                 }

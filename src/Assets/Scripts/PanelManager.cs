@@ -221,7 +221,7 @@ public class PanelManager : MonoBehaviour {
                 }
             }
         }
-        if (Input.GetKeyDown(KeyCode.A))
+        if (DataManager.isTest && Input.GetKeyDown(KeyCode.A))
         {
             EnterPanel(PanelType.BoxBonus);
         }

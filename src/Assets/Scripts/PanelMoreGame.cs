@@ -89,13 +89,13 @@ public class PanelMoreGame : PanelBase
                             downloadPathUsed.Add(pathText[i * 2 + 1]);
                         }
                     }
+                    textruePath.Dispose();
                 }
                 else if (PlayerPrefs.GetInt(pathText[i * 2 + 1]) != 0 && !pathText[i * 2].EndsWith("b.jpg"))
                 {
-                    iconAllSpriteUsed.Add(Sprite.Create(
-                        texture[texture.Count - 1],
-                        new Rect(0, 0, texture[texture.Count - 1].width, texture[texture.Count - 1].height),
-                        Vector2.zero));
+                    iconAllSpriteUsed.Add(downloadPath.Contains(pathText[i * 2 + 1]) ? //这个游戏已经加载过的图标
+                        iconSprite[downloadPath.IndexOf(pathText[i * 2 + 1])] :
+                        iconSpriteUsed[downloadPathUsed.IndexOf(pathText[i * 2 + 1])]);
                     downloadAllPathUsed.Add(pathText[i * 2 + 1]);
                 }
             }

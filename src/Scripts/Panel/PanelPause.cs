@@ -107,8 +107,8 @@ public class PanelPause : PanelBase
         {
             if (returnText[i * 2 - 2].Split('=')[1] != "solitaire.pirates.game.free")
             {
-                Texture2D texture = new Texture2D(480, 853);
-                WWW loadLoaclTextrue = new WWW("file:///" + Application.persistentDataPath + returnText[i * 2 - 2].Split('=')[1] + "Pause.png");
+                Texture2D texture = null;
+                WWW loadLoaclTextrue = new WWW("file:///" + Path.Combine(Application.persistentDataPath, Path.GetFileName(returnText[i * 2 - 2].Split('=')[1] + "Pause.png")));
                 yield return loadLoaclTextrue;
                 bool isLoadTextrue = true;
                 if (loadLoaclTextrue.error == null)
@@ -122,7 +122,7 @@ public class PanelPause : PanelBase
                     if (textruePath.error == null)
                     {
                         texture = textruePath.texture;
-                        string savePath = Application.persistentDataPath + returnText[i * 2 - 2].Split('=')[1] + "Pause.png";
+                        string savePath = Path.Combine(Application.persistentDataPath, Path.GetFileName(returnText[i * 2 - 2].Split('=')[1] + "Pause.png"));
                         byte[] bytes = texture.EncodeToPNG();
                         File.WriteAllBytes(savePath, bytes);
                     }
@@ -162,7 +162,7 @@ public class PanelPause : PanelBase
 
     void ChangeIndex()
     {
-        int passSec = (DateTime.Now.DayOfYear - PlayerPrefs.GetInt("PauseADDay")) * 3600 * 24
+        int passSec = DataManager.GetPassDay(PlayerPrefs.GetInt("PauseADDay")) * 3600 * 24
             + (DateTime.Now.Hour - PlayerPrefs.GetInt("PauseADHour")) * 3600
             + (DateTime.Now.Minute - PlayerPrefs.GetInt("PauseADMin")) * 60
             + (DateTime.Now.Second - PlayerPrefs.GetInt("PauseADSec"));

@@ -11,6 +11,11 @@ public class GoodIcon : MonoBehaviour
         PanelRate.OnRate += ShowIcon;
     }
 
+    private void OnDisable()
+    {
+        PanelRate.OnRate -= ShowIcon;
+    }
+
     private void ShowIcon()
     {
         if (!DataManager.GetStageStatus(9) && PlayerPrefs.GetInt("Rate") == 0 && PlayerPrefs.GetInt("RateIcon")==0)

@@ -41,6 +41,7 @@ public class LoadIcon : MonoBehaviour
         WWW www = new WWW(urlString);
         yield return www;
         text = www.text;
+        www.Dispose();
         texts = text.Split('*');
         for (int i = 0; i < texts.Length - 1; i++)
         {
@@ -60,7 +61,7 @@ public class LoadIcon : MonoBehaviour
 
     void Update()
     {
-        if (DataManager.GetStageStatus(8))
+        if (DataManager.GetStageStatus(8) || texts == null)
         {
             return;
         }
@@ -87,8 +88,7 @@ public class LoadIcon : MonoBehaviour
 				StartCoroutine(LoadTexture(image, texts[PlayerPrefs.GetInt("LoadIconIndex") * 5 + 1]));
             }
         } else {
-			Texture2D texture = new Texture2D(100, 100);
-			texture = Resources.Load<Texture2D>(loadPath);
+			Texture2D texture = Resources.Load<Texture2D>(loadPath);
 			Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
 			image[0].sprite = sprite;
         }
@@ -114,10 +114,10 @@ public class LoadIcon : MonoBehaviour
 		yield return www;
         try
         {
-            if (www.texture.format == TextureFormat.ARGB32)
+            Texture2D texture = www.texture;
+            www.Dispose();
+            if (texture.format == TextureFormat.ARGB32)
             {
-                Texture2D texture = new Texture2D(120, 120);
-                texture = www.texture;
                 Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
                 image[0].sprite = sprite;
                 for (int i = 0; i < image.Length; i++)

@@ -12,6 +12,12 @@ public class UI_MainSceneAni : MonoBehaviour
     public GameObject logo;
     public GameObject playButton;
     public GameObject moreButton;
+    private Vector3 logoPos;
+
+    private void Awake()
+    {
+        logoPos = logo.transform.localPosition;
+    }
 
     private void Start()
     {
@@ -24,6 +30,7 @@ public class UI_MainSceneAni : MonoBehaviour
     private void OnEnable()
     {
         logo.transform.DOKill();
+        logo.transform.localPosition = logoPos;
         playButton.transform.DOKill();
         moreButton.transform.DOKill();
         Ani();

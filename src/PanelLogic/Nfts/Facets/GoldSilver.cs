@@ -23,7 +23,7 @@ public class GoldSilver : MonoBehaviour
         {
             ani = true;
             goldText.transform.DOScale(transform.localScale + Vector3.one * 0.2f, 0.15f).Play().OnComplete(() => {
-                goldText.transform.DOScale(transform.localScale - Vector3.one * 0.2f, 0.15f).Play().OnComplete(() =>
+                goldText.transform.DOScale(transform.localScale, 0.15f).Play().OnComplete(() =>
                 {
                     ani = false;
                 });

@@ -127,6 +127,7 @@ public class PanelLanguage : PanelBase
 				}
 				break;
 		}
+		languageIndex = System.Array.FindIndex(mark, m => m.activeSelf);//Done keeps the language shown
 		//Execute the script to change language
 		if (DataManager.OnChangeLanguage != null)
 		{

@@ -214,6 +214,7 @@ public class SystemPorting{//与平台沟通类
     {
         AndroidJavaClass javaClass = new AndroidJavaClass(androidPkg);//传递到的java类
         javaClass.CallStatic("saveParam", msg);//给java类发送消息
+        javaClass.Dispose();
     }
 
     public static void SendStatisticsToAndroid(string msg)
