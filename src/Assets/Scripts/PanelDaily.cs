@@ -146,8 +146,7 @@ public class PanelDaily : PanelBase {
                 }
             }
         }
-        else if (DataManager.GetPassDay(PlayerPrefs.GetInt("DailyBonusDayOfYear")) > 1 ||
-                 DataManager.GetPassDay(PlayerPrefs.GetInt("DailyBonusDayOfYear")) < 0)
+        else if (DataManager.GetPassDay(PlayerPrefs.GetInt("DailyBonusDayOfYear")) > 1)
         {
             PlayerPrefs.SetInt("DailyBonusDayOfYear", System.DateTime.Now.DayOfYear);
             PlayerPrefs.SetInt("DailyBonusDayIndex", 1);
