@@ -516,19 +516,19 @@ public class Card : MonoBehaviour
 
         }
 
-        var go = this.GetComponentsInChildren<SpriteRenderer>();
+        var spriteRenderers = this.GetComponentsInChildren<SpriteRenderer>();
         if (isPressed)
         {
-            for (int i = 0; i < go.Length; i++)
+            for (int i = 0; i < spriteRenderers.Length; i++)
             {
-                go[i].color = new Color(0.7f, 0.7f, 0.7f, 1f);
+                spriteRenderers[i].color = new Color(0.7f, 0.7f, 0.7f, 1f);
             }
         }
         else
         {
-            for (int i = 0; i < go.Length; i++)
+            for (int i = 0; i < spriteRenderers.Length; i++)
             {
-                go[i].color = new Color(1f, 1f, 1f, 1f);
+                spriteRenderers[i].color = new Color(1f, 1f, 1f, 1f);
             }
         }
     }
@@ -889,7 +889,7 @@ public class Card : MonoBehaviour
 
     public void SetChain(int ChainIndex)
     {
-        bool sameIndex = !(specialValue == ChainIndex);
+        bool indexChanged = !(specialValue == ChainIndex);
         specialValue = ChainIndex;
 
         isChain = ChainIndex > 0;
@@ -897,7 +897,7 @@ public class Card : MonoBehaviour
         {
             topEffect.sprite = chainSprite[specialValue - 1];
             bottomEffect.sprite = chainSprite[specialValue - 1];
-            if (sameIndex)
+            if (indexChanged)
             {
                 topEffect.DOFade(1f, 0.25f)
                     .SetEase(Ease.Linear)
@@ -921,7 +921,7 @@ public class Card : MonoBehaviour
         }
         else
         {
-            if (sameIndex)
+            if (indexChanged)
             {
                 transform.DOPunchScale(Vector3.one * 0.1f, 0.5f, 10, 1f)
                     .Play();
@@ -950,14 +950,14 @@ public class Card : MonoBehaviour
     public void SetKelp(int kelpIndex)
     {
         isKelp = kelpIndex > 0;
-        bool sameIndex = !(specialValue == kelpIndex);
+        bool indexChanged = !(specialValue == kelpIndex);
 
         specialValue = kelpIndex;
         if (specialValue > 0)
         {
             topEffect.sprite = kelpSprite[specialValue - 1];
             bottomEffect.sprite = kelpSprite[specialValue - 1];
-            if (sameIndex)
+            if (indexChanged)
             {
                 topEffect.DOFade(1f, 0.25f)
                     .SetEase(Ease.Linear)
@@ -983,7 +983,7 @@ public class Card : MonoBehaviour
         }
         else
         {
-            if (sameIndex)
+            if (indexChanged)
             {
                 transform.DOPunchScale(Vector3.one * 0.1f, 0.5f, 10, 1f)
                     .Play();

@@ -15,7 +15,7 @@ public class LevelButtonManager : MonoBehaviour {
     private float distance;
     private float posY;
     private bool isMove;
-    private int index;
+    private int moveDirection;
     private bool canMove;
     public static bool isEnterNext;
     public static bool isRetry;
@@ -61,8 +61,7 @@ public class LevelButtonManager : MonoBehaviour {
 
     private void GetNowLevel() {
         for (int i = levelCount; i > 0; i--) {
-            bool isStage = DataManager.GetStageStatus(i);
-            if (!isStage) {
+            if (!DataManager.GetStageStatus(i)) {
                 nowLevel = i;
                 if (nowLevel % buttonCount == 0) { 
                     nowLevel += 1;
@@ -140,17 +139,17 @@ public class LevelButtonManager : MonoBehaviour {
             float h = midMap.GetComponent<RectTransform>().sizeDelta.y;
             if (transform.localPosition.y - posY > h*0.52f) {
                 posY += (midMap.transform.localPosition.y - downMap.transform.localPosition.y);
-                index = 1;
+                moveDirection = 1;
                 isMove = true;
             } else if (transform.localPosition.y - posY < -h*0.52f) {
                 posY -= (topMap.transform.localPosition.y - midMap.transform.localPosition.y);
-                index = -1;
+                moveDirection = -1;
                 isMove = true;
             }
         }
         if (isMove) {
             isMove = false;
-            if (index == -1) {
+            if (moveDirection == -1) {
                 downMap.transform.localPosition += new Vector3(0, height, 0);
                 downMap.GetComponent<MapSliced>().ChangeButton(1);
                 GameObject tempMap = downMap;
@@ -169,7 +168,7 @@ public class LevelButtonManager : MonoBehaviour {
                 topMap.transform.SetAsFirstSibling();
                 downMap.transform.SetAsLastSibling();
             }
-            index = 0;
+            moveDirection = 0;
         }
 
         if (transform.localPosition.y > topPos) {
@@ -199,14 +198,14 @@ public class LevelButtonManager : MonoBehaviour {
                     StartCoroutine(NextLevel());
                 }
             } else if (isRetry) {
-                bool b = false;
+                bool isHardLevel = false;
                 for (int i = 0; i < DataManager.hardLevel.Length; i++) {
                     if (DataManager.stage == DataManager.hardLevel[i]) {
-                        b = true;
+                        isHardLevel = true;
                         break;
                     }
                 }
-                if (b) {
+                if (isHardLevel) {
                     PanelManager.instance.EnterPanel(PanelType.LevelHard);
                 } else {
                     PanelManager.instance.EnterPanel(PanelType.Level);

@@ -111,9 +111,9 @@ public class TipManager : MonoBehaviour
     public void ShowSaveAreaTip()
     {
         isSaveAreaTip = true;
-        var gameObject = GameManager.instance.usedCardList.Peek();
-        tipCards.Add(gameObject);
-        SpriteRenderer[] spriteRenderer = gameObject.GetComponentsInChildren<SpriteRenderer>();
+        var usedCard = GameManager.instance.usedCardList.Peek();
+        tipCards.Add(usedCard);
+        SpriteRenderer[] spriteRenderer = usedCard.GetComponentsInChildren<SpriteRenderer>();
         for (int j = 0; j < spriteRenderer.Length; j++)
         {
             spriteRenderer[j].sortingLayerName = "Tip";
@@ -121,21 +121,21 @@ public class TipManager : MonoBehaviour
         }
         mask.DOFade(0.5f, 0.5f).Play();
         mask.gameObject.SetActive(true);
-        gameObject.GetComponent<BoxCollider>().enabled = true;
-        var g = GetTipLight();
-        g.transform.GetChild(0).gameObject.SetActive(false);
-        g.transform.localScale = gameObject.transform.lossyScale;
-        g.SetActive(true);
-        g.transform.position = GameManager.instance.usedPos;
-        tipLightList.Add(g);
-        g.GetComponent<SpriteRenderer>().DOFade(1, 0.5f).SetEase(Ease.Linear).SetLoops(1, LoopType.Yoyo).Play();
-        var g1 = GetTipLight();
-        g1.transform.GetChild(0).gameObject.SetActive(true);
-        g1.transform.localScale = gameObject.transform.lossyScale;
-        g1.SetActive(true);
-        g1.transform.position = GameManager.instance.savePos;
-        tipLightList.Add(g1);
-        g1.GetComponent<SpriteRenderer>().DOFade(1, 0.5f).SetEase(Ease.Linear).SetLoops(-1, LoopType.Yoyo).Play();
+        usedCard.GetComponent<BoxCollider>().enabled = true;
+        var usedTipLight = GetTipLight();
+        usedTipLight.transform.GetChild(0).gameObject.SetActive(false);
+        usedTipLight.transform.localScale = usedCard.transform.lossyScale;
+        usedTipLight.SetActive(true);
+        usedTipLight.transform.position = GameManager.instance.usedPos;
+        tipLightList.Add(usedTipLight);
+        usedTipLight.GetComponent<SpriteRenderer>().DOFade(1, 0.5f).SetEase(Ease.Linear).SetLoops(1, LoopType.Yoyo).Play();
+        var saveTipLight = GetTipLight();
+        saveTipLight.transform.GetChild(0).gameObject.SetActive(true);
+        saveTipLight.transform.localScale = usedCard.transform.lossyScale;
+        saveTipLight.SetActive(true);
+        saveTipLight.transform.position = GameManager.instance.savePos;
+        tipLightList.Add(saveTipLight);
+        saveTipLight.GetComponent<SpriteRenderer>().DOFade(1, 0.5f).SetEase(Ease.Linear).SetLoops(-1, LoopType.Yoyo).Play();
     }
     public void ExitSaveAreaTip()
     {
@@ -239,11 +239,9 @@ public class TipManager : MonoBehaviour
     {
         if (tipLightPool.Count > 0)
         {
-            var g= tipLightPool.Pop();
-            return g;
+            return tipLightPool.Pop();
         }
-        var g1 = Instantiate(tipLightPrefab);
-        return g1;
+        return Instantiate(tipLightPrefab);
     }
     void RecycleTipLight(GameObject tipLight)
     {

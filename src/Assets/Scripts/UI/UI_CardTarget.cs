@@ -114,11 +114,11 @@ public class UI_CardTarget : MonoBehaviour
             for (int i = 0; i < targetCardList.Count; i++)
             {
                 targetCardList[i].SetActive(true);
-                Tween ani1 = targetCardList[i].transform.DORotate(new Vector3(0, 0, 360), 0.5f, RotateMode.LocalAxisAdd).SetEase(Ease.InOutQuad);
-                Tween ani2 = targetCardList[i].transform.DOScale(Vector3.zero, 0.5f).From();
+                Tween rotateAni = targetCardList[i].transform.DORotate(new Vector3(0, 0, 360), 0.5f, RotateMode.LocalAxisAdd).SetEase(Ease.InOutQuad);
+                Tween scaleAni = targetCardList[i].transform.DOScale(Vector3.zero, 0.5f).From();
                 yield return new WaitForSeconds(1);
-                ani1.Play();
-                ani2.Play();
+                rotateAni.Play();
+                scaleAni.Play();
             }
         }
         else
@@ -236,15 +236,15 @@ public class UI_CardTarget : MonoBehaviour
     #region Fish ani
     public IEnumerator FishAni(GameObject fish, int index)
     {
-        GameObject temp = Instantiate(harmmer);
-        temp.transform.localScale = Vector3.one;
-        temp.transform.position = new Vector3(GameManager.instance.usedCardList.Peek().transform.position.x, GameManager.instance.usedCardList.Peek().transform.position.y, -4);
-        temp.transform.DOMove(targetIceList[index].transform.position + new Vector3(2, -2, -2), 0.8f).SetEase(Ease.InQuart).Play().OnComplete(() =>
+        GameObject hammer = Instantiate(harmmer);
+        hammer.transform.localScale = Vector3.one;
+        hammer.transform.position = new Vector3(GameManager.instance.usedCardList.Peek().transform.position.x, GameManager.instance.usedCardList.Peek().transform.position.y, -4);
+        hammer.transform.DOMove(targetIceList[index].transform.position + new Vector3(2, -2, -2), 0.8f).SetEase(Ease.InQuart).Play().OnComplete(() =>
         {
-            temp.transform.DOLocalJump(temp.transform.localPosition, temp.transform.localPosition.y + 1, 1, 1).Play();
-            temp.transform.DOLocalRotate(new Vector3(0, 0, -45), 0.5f, RotateMode.Fast).SetEase(Ease.OutQuad).Play().OnComplete(() =>
+            hammer.transform.DOLocalJump(hammer.transform.localPosition, hammer.transform.localPosition.y + 1, 1, 1).Play();
+            hammer.transform.DOLocalRotate(new Vector3(0, 0, -45), 0.5f, RotateMode.Fast).SetEase(Ease.OutQuad).Play().OnComplete(() =>
             {
-                temp.transform.DOLocalRotate(new Vector3(0, 0, 10), 0.3f, RotateMode.Fast).SetEase(Ease.InQuad).Play().OnComplete(() =>
+                hammer.transform.DOLocalRotate(new Vector3(0, 0, 10), 0.3f, RotateMode.Fast).SetEase(Ease.InQuad).Play().OnComplete(() =>
                 {
                 });
             });
@@ -257,7 +257,7 @@ public class UI_CardTarget : MonoBehaviour
         tempHarmmerEffect.transform.position = targetIceList[index].transform.position;
         yield return new WaitForSeconds(0.5f);
 
-        Destroy(temp);
+        Destroy(hammer);
         Destroy(tempHarmmerEffect);
         targetIceList[index].SetActive(false);
         fish.transform.DOJump(fallPos.transform.position, fish.transform.position.y + 4, 1, 1f).Play().OnComplete(() =>
