@@ -30,12 +30,12 @@ public class EncryptData : MonoBehaviour {
             sr.Close();
             XmlDocument doc = new XmlDocument();
 
-            FileStream fs1 = new FileStream(Application.dataPath + "/Resources/Map/" + nameString + ".txt", FileMode.Create, FileAccess.Write);//创建写入文件 
-            StreamWriter sw1 = new StreamWriter(fs1);
-            string input = EncryptString(xml, "CHANGEME");
-            sw1.Write(input);//开始写入值
-            sw1.Close();
-            fs1.Close();
+            FileStream writeStream = new FileStream(Application.dataPath + "/Resources/Map/" + nameString + ".txt", FileMode.Create, FileAccess.Write);//创建写入文件 
+            StreamWriter sw = new StreamWriter(writeStream);
+            string encrypted = EncryptString(xml, "CHANGEME");
+            sw.Write(encrypted);//开始写入值
+            sw.Close();
+            writeStream.Close();
         }
         
     }

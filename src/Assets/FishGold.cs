@@ -6,22 +6,22 @@ public class FishGold : MonoBehaviour {
     public GameObject gold;
     public void AddGold(int goldValue)
     {
-        GameObject temp = Instantiate(gold);
-        Transform value = temp.transform.GetChild(0);
-        Transform icon = temp.transform.GetChild(1);
+        GameObject goldGo = Instantiate(gold);
+        Transform value = goldGo.transform.GetChild(0);
+        Transform icon = goldGo.transform.GetChild(1);
         value.GetComponent<ShowNumber>().ShowNumberValue(goldValue);
-        temp.transform.SetParent( transform.parent);
-        temp.transform.localScale = Vector3.one;
-        temp.transform.localPosition = transform.localPosition + new Vector3(38,60,0);
+        goldGo.transform.SetParent( transform.parent);
+        goldGo.transform.localScale = Vector3.one;
+        goldGo.transform.localPosition = transform.localPosition + new Vector3(38,60,0);
         value.transform.DOLocalMoveY(value.transform.localPosition.y+80, Random.Range(0.6f, 1f)).SetEase(Ease.InQuad).Play();
         Vector3 goldPos = FishSpawn.instance.goldPos.transform.position + new Vector3(0, 0, 0);
-        Vector3[] v3s = MyTool.GetCurve(icon.transform.position, goldPos, Random.Range(0.031f, 0.79f), 20, Random.Range(-1f, 1f) > 0);
-        icon.transform.DOPath(v3s, Random.Range(0.8f, 1.2f), PathType.CatmullRom, PathMode.Full3D).Play().SetEase(Ease.InQuad).OnComplete(()=> {
+        Vector3[] path = MyTool.GetCurve(icon.transform.position, goldPos, Random.Range(0.031f, 0.79f), 20, Random.Range(-1f, 1f) > 0);
+        icon.transform.DOPath(path, Random.Range(0.8f, 1.2f), PathType.CatmullRom, PathMode.Full3D).Play().SetEase(Ease.InQuad).OnComplete(()=> {
             AudioManager.instance.PlaySound(SoundName.GoldCollcet);
             GameObject effect = Instantiate(EffectManager.instance.goldAddEffect);
                 effect.transform.position = icon.transform.position;
                 Destroy(effect, 0.5f);
-                Destroy(temp);
+                Destroy(goldGo);
             DataManager.ChangeGoldSilverCount(goldValue);
         });
         value.GetComponent<Text>().DOFade(0, 0.2f).Play().SetDelay(0.75f);

@@ -78,16 +78,16 @@ public class FoodSlot : MonoBehaviour
 
         if (canClick[index] || DataManager.isTest)
         {
-            float value = 0.25f;
+            float hunger = 0.25f;
             if (PlayerPrefs.GetFloat("Version") <= 1.3f)
             {
                 if (index == 1)
                 {
-                    value = 0.5f;
+                    hunger = 0.5f;
                 }
                 else if (index == 2)
                 {
-                    value = 1f;
+                    hunger = 1f;
                 }
             }
             AudioManager.instance.PlaySound(SoundName.ButtonClick);
@@ -96,7 +96,7 @@ public class FoodSlot : MonoBehaviour
             {
                 SystemPorting.SendStatisticsToAndroid("fish_tank_food" + (index + 1) + "_taped");
                 DataManager.ChangeGoldSilverCount(-(PanelFood.buyPriceValue[index] * count));
-                FishSpawn.instance.Feed(index, value);
+                FishSpawn.instance.Feed(index, hunger);
                 if (count > 0)
                 {
                     PlayerPrefs.SetInt("FeedFish", PlayerPrefs.GetInt("FeedFish") + 1);

@@ -9,11 +9,11 @@ public class SetLayer : MonoBehaviour {
 	}
     public void SetLayerIndex()
     {
-        Renderer[] r = GetComponentsInChildren<Renderer>();
-        for (int i = 0; i < r.Length; i++)
+        Renderer[] renderers = GetComponentsInChildren<Renderer>();
+        for (int i = 0; i < renderers.Length; i++)
         {
-            r[i].sortingLayerName = layerName;
-            r[i].sortingOrder = sortingOrder;
+            renderers[i].sortingLayerName = layerName;
+            renderers[i].sortingOrder = sortingOrder;
         }
     }
 }

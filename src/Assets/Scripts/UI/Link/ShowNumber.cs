@@ -13,23 +13,23 @@ public class ShowNumber : MonoBehaviour {
     }
     void SetValue(int value)
     {
-        int num = value.ToString().Length;
+        int digitCount = value.ToString().Length;
         for (int i = 0; i < numImage.Length; i++)
         {
-            numImage[i].gameObject.SetActive(i < num);
-            if (i < num)
+            numImage[i].gameObject.SetActive(i < digitCount);
+            if (i < digitCount)
             {
-                numImage[i].sprite = numSprite[(int)(value % Mathf.Pow(10, num - i) / Mathf.Pow(10, num - i - 1))];
+                numImage[i].sprite = numSprite[(int)(value % Mathf.Pow(10, digitCount - i) / Mathf.Pow(10, digitCount - i - 1))];
                 numImage[i].SetNativeSize();
             }
         }
     }
     void SetPos(int value)
     {
-        int num = value.ToString().Length;
+        int digitCount = value.ToString().Length;
         float width = 0 ;
-        width += interval * (num - 1);
-        for (int i = 0; i < num; i++)
+        width += interval * (digitCount - 1);
+        for (int i = 0; i < digitCount; i++)
         {
             width +=  numImage[i].GetComponent<RectTransform>().sizeDelta.x;
         }
@@ -49,7 +49,7 @@ public class ShowNumber : MonoBehaviour {
                 posX = -width / 2 + numImage[0].GetComponent<RectTransform>().sizeDelta.x / 2;
                 break;
         }
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < digitCount; i++)
         {
             posX += i > 0 ? interval + (numImage[i - 1].GetComponent<RectTransform>().sizeDelta.x + numImage[i].GetComponent<RectTransform>().sizeDelta.x) / 2 : 0;
             numImage[i].transform.localPosition = new Vector3(posX, 0f, 0f);
