@@ -29,8 +29,7 @@ public class AudioManager : MonoBehaviour
         }
         if (soundClip.ContainsKey(soundName) == false)
         {
-            string sp = "Sound/" + soundName;
-            soundClip.Add(soundName, Resources.Load<AudioClip>(sp));
+            soundClip.Add(soundName, Resources.Load<AudioClip>("Sound/" + soundName));
         }
 
         if (soundName == SoundName.PassStar1 || soundName == SoundName.PassStar2 || soundName == SoundName.PassStar3 || soundName == SoundName.LevelNext)

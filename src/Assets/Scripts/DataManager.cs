@@ -120,7 +120,7 @@ public class DataManager : MonoBehaviour
 
             SetStageStatus(1, false);
 
-            if (isTest == true)
+            if (isTest)
             {
                 for (int i = 0; i < 6; i++)
                 {
@@ -518,7 +518,7 @@ public class DataManager : MonoBehaviour
     {
         int diffTimer;
 
-        if (isTest == true)
+        if (isTest)
         {
             diffTimer = GetPassDay(PlayerPrefs.GetInt(fishType + "Fish" + fishIndex + "Day")) * 24 * 60 * 60 + (DateTime.Now.Hour - PlayerPrefs.GetInt(fishType + "Fish" + fishIndex + "Hour")) * 60 * 60 + (DateTime.Now.Minute - PlayerPrefs.GetInt(fishType + "Fish" + fishIndex + "Minute")) * 60 + (DateTime.Now.Second - PlayerPrefs.GetInt(fishType + "Fish" + fishIndex + "Second"));
         }

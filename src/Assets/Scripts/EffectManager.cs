@@ -75,7 +75,7 @@ public class EffectManager : MonoBehaviour
     public void ShowTool2AniEffect(Vector3 pos, float time)
     {
         pos = pos + new Vector3(3, -2.5f, 0);
-        GameObject temp = Instantiate(tool2AniPrefab, pos + new Vector3(2, 0, 0), Quaternion.identity) as GameObject;
+        GameObject temp = Instantiate(tool2AniPrefab, pos + new Vector3(2, 0, 0), Quaternion.identity);
         temp.transform.DOJump(pos, 2, 1, time).Play();
         temp.transform.DORotate(new Vector3(0, 0, 60), time, RotateMode.LocalAxisAdd).SetEase(Ease.InBack).Play();
         Destroy(temp, time + 0.3f);

@@ -173,45 +173,45 @@ public class PanelContinue : PanelBase
         tipSlot.transform.DOLocalMove(new Vector3(0, 0, 0), 0.75f).SetEase(Ease.OutBack).Play();
 
 
-        string[] equal = new string[11];
+        string[] goldCardText = new string[11];
 
 
-        int count = 0;
+        int goldCardCount = 0;
         for (int i = 0; i < GameManager.instance.tableCardList.Count; i++)
         {
             if (GameManager.instance.tableCardList[i].GetComponent<Card>().isGold)
             {
-                count++;
+                goldCardCount++;
             }
         }
-        if (count == 1)
+        if (goldCardCount == 1)
         {
-            equal = new string[] { "1 gold card", "1 oro tarjeta", "1 ouro cartão", "1 بطاقة ذهب ", "1 or carte", "1 ゴールド カード", "1 Gold Karte", "1 금 카드", "1 張金牌", "1 सोना कार्ड", "1 золото карта", "1 carta d'oro", "1 kartu emas", "1 altın kart", "1 gouden kaart", "1 guldkort" };
+            goldCardText = new string[] { "1 gold card", "1 oro tarjeta", "1 ouro cartão", "1 بطاقة ذهب ", "1 or carte", "1 ゴールド カード", "1 Gold Karte", "1 금 카드", "1 張金牌", "1 सोना कार्ड", "1 золото карта", "1 carta d'oro", "1 kartu emas", "1 altın kart", "1 gouden kaart", "1 guldkort" };
         }
         else
         {
-            equal = new string[] { count + " gold cards", count + " oro Tarjetas", count + " ouro Cartões", count + "بطاقات ذهب ", count + " or cartes", count + " ゴールド カード", count + " Gold Karten", count + " 금 카드", count + " 張金牌", count + " सोना पत्ते", count + " золото карты", count + " carte d'oro", count + " kartu emas", count + " altın kartlar", count + " gouden kaarten", count + " guldkort" };
+            goldCardText = new string[] { goldCardCount + " gold cards", goldCardCount + " oro Tarjetas", goldCardCount + " ouro Cartões", goldCardCount + "بطاقات ذهب ", goldCardCount + " or cartes", goldCardCount + " ゴールド カード", goldCardCount + " Gold Karten", goldCardCount + " 금 카드", goldCardCount + " 張金牌", goldCardCount + " सोना पत्ते", goldCardCount + " золото карты", goldCardCount + " carte d'oro", goldCardCount + " kartu emas", goldCardCount + " altın kartlar", goldCardCount + " gouden kaarten", goldCardCount + " guldkort" };
         }
         string[] dialog = {
-            string.Format("You only left {0}!", equal[0]),
-            string.Format("Solo has dejado {0}!", equal[1]),
-            string.Format("Você deixou apenas {0}!", equal[2]),
-            string.Format("لقد غادرت {0} فقط!", equal[3]),
-            string.Format("Vous ne laissiez que {0}!", equal[4]),
+            string.Format("You only left {0}!", goldCardText[0]),
+            string.Format("Solo has dejado {0}!", goldCardText[1]),
+            string.Format("Você deixou apenas {0}!", goldCardText[2]),
+            string.Format("لقد غادرت {0} فقط!", goldCardText[3]),
+            string.Format("Vous ne laissiez que {0}!", goldCardText[4]),
 
-            string.Format("あなたは{0}を残しました！", equal[5]),
-            string.Format("Sie haben nur noch {0}!", equal[6]),
-            string.Format("{0} 만 남았습니다.", equal[7]),
-            string.Format("你只剩下{0}了！", equal[8]),
-            string.Format("आपने केवल {0} छोड़ा है!", equal[9]),
+            string.Format("あなたは{0}を残しました！", goldCardText[5]),
+            string.Format("Sie haben nur noch {0}!", goldCardText[6]),
+            string.Format("{0} 만 남았습니다.", goldCardText[7]),
+            string.Format("你只剩下{0}了！", goldCardText[8]),
+            string.Format("आपने केवल {0} छोड़ा है!", goldCardText[9]),
 
-            string.Format("Осталось {0}!.", equal[10]),
-            string.Format("Hai lasciato solo {0}!", equal[11]),
-            string.Format("Kamu tinggalkan {0}!", equal[12]),
-            string.Format("Sen sadece gittin {0}!", equal[13]),
-            string.Format("Je bent alleen weggegaan {0}!", equal[14]),
+            string.Format("Осталось {0}!.", goldCardText[10]),
+            string.Format("Hai lasciato solo {0}!", goldCardText[11]),
+            string.Format("Kamu tinggalkan {0}!", goldCardText[12]),
+            string.Format("Sen sadece gittin {0}!", goldCardText[13]),
+            string.Format("Je bent alleen weggegaan {0}!", goldCardText[14]),
 
-            string.Format("Du lämnade bara {0}!", equal[15]),
+            string.Format("Du lämnade bara {0}!", goldCardText[15]),
             };
 
         tipText.font = font[0];

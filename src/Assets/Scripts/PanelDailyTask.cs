@@ -35,7 +35,7 @@ public class PanelDailyTask : PanelBase {
         {
             sliderImage[i].fillAmount = nowCount[i] * 1f / taskCount[i];
         }
-        List<GameObject> gol = new List<GameObject>();
+        List<GameObject> shownSlots = new List<GameObject>();
         for (int i = 0; i < collectButton.Length; i++)
         {
             if (nowCount[i] >= taskCount[i])
@@ -44,7 +44,7 @@ public class PanelDailyTask : PanelBase {
                 {
                     collectButton[i].enabled = true;
                     collectButton[i].GetComponent<Image>().sprite = buttonSprite[1];
-                    gol.Add(slot[i]);
+                    shownSlots.Add(slot[i]);
                     slot[i].SetActive(true);
                 }
                 else
@@ -58,13 +58,13 @@ public class PanelDailyTask : PanelBase {
             {
                 collectButton[i].enabled = false;
                 collectButton[i].GetComponent<Image>().sprite = buttonSprite[0];
-                gol.Add(slot[i]);
+                shownSlots.Add(slot[i]);
                 slot[i].SetActive(true);
             }
         }
-        for (int i = 0; i < gol.Count; i++)
+        for (int i = 0; i < shownSlots.Count; i++)
         {
-            gol[i].transform.localPosition = new Vector3(0, 160 - i * 180, 0);
+            shownSlots[i].transform.localPosition = new Vector3(0, 160 - i * 180, 0);
         }
     }
 

@@ -19,8 +19,7 @@ public class PanelManager : MonoBehaviour {
         instance = this;    /*(给面板管理器单例对象赋值)*/
         panelList = new Dictionary<PanelType, PanelBase>();  /*(初始化面板集合)*/
         panelStack = new Stack<PanelBase>();    /*(初始化面板栈)*/
-        GameObject obj = transform.Find("/Manager/DataManager").gameObject;
-        obj.transform.localScale = Vector3.zero;
+        transform.Find("/Manager/DataManager").localScale = Vector3.zero;
     }
 
     /// <summary>
@@ -72,8 +71,7 @@ public class PanelManager : MonoBehaviour {
 
     public void EnterPanel(string panelTypeString)
     {
-        PanelType type = GetPanelType(panelTypeString);
-        EnterPanel(type);
+        EnterPanel(GetPanelType(panelTypeString));
     }
 
     void SetCanEnter()
