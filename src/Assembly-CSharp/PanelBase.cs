@@ -56,8 +56,8 @@ public class PanelBase : MonoBehaviour {
 		
 		for (int i = 0; i < button.Length; i++) {
 			button [i].transform.localScale = new Vector3 (0, 1, 1);
-			Tween ani1 = button [i].transform.DOScale (new Vector3 (1, 1, 1), 0.25f).SetEase (Ease.InQuad);
-			Tween ani2 = button [i].transform.DOPunchScale (new Vector3 (0.1f, 0, 0), 0.5f, 10, 1);
+			Tween scale = button [i].transform.DOScale (new Vector3 (1, 1, 1), 0.25f).SetEase (Ease.InQuad);
+			Tween shake = button [i].transform.DOPunchScale (new Vector3 (0.1f, 0, 0), 0.5f, 10, 1);
 			
 			GameObject temp = button [i];
 			
@@ -67,8 +67,8 @@ public class PanelBase : MonoBehaviour {
 			
 			sequence [i] = DOTween.Sequence ();
 			sequence [i].AppendInterval (0.25f + 0.2f * i);
-			sequence [i].Append (ani1);
-			sequence [i].Append (ani2);
+			sequence [i].Append (scale);
+			sequence [i].Append (shake);
 			sequence [i].OnComplete (() => {
 				callBack ();
 			});

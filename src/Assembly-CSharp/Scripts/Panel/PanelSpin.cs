@@ -62,7 +62,7 @@ public class PanelSpin : PanelBase {
 	{
 		SystemPorting.SendStatisticsToAndroid ("win_booster_stop_taped");
 		AudioManager.instance.PlaySound (SoundName.ButtonClick);
-		int index1 = Random.Range (0, 8);
+		int bonusIndex = Random.Range (0, 8);
 		light.SetActive (false);
 		if (PlayerPrefs.GetInt("CanSpin") == 1 && PlayerPrefs.GetInt("FreeSpin") == 0)
 		{
@@ -73,20 +73,20 @@ public class PanelSpin : PanelBase {
 				exitButton.color = new Color(0.5f,0.5f,0.5f,1f);
 				spinBg.transform.DOKill(false);
 
-				Image[] image1 = stopButton.GetComponentsInChildren<Image>(true);
+				Image[] image = stopButton.GetComponentsInChildren<Image>(true);
 				
-				Text[] text1 = stopButton.GetComponentsInChildren<Text>(true);
+				Text[] text = stopButton.GetComponentsInChildren<Text>(true);
 				
-				for(int i = 0; i<image1.Length; i++)
+				for(int i = 0; i<image.Length; i++)
 				{
-					image1[i].color = new Color(0.5f,0.5f,0.5f,1f);
+					image[i].color = new Color(0.5f,0.5f,0.5f,1f);
 				}
-				for(int j = 0; j<text1.Length; j++)
+				for(int j = 0; j<text.Length; j++)
 				{
-					text1[j].color = new Color(0.5f,0.5f,0.5f,1f);
+					text[j].color = new Color(0.5f,0.5f,0.5f,1f);
 				}
 				StartCoroutine(SotpPointer());
-				spinBg.transform.DOLocalRotate(new Vector3(0,0,-1080-spinBg.transform.localEulerAngles.z - index1*45),6,RotateMode.LocalAxisAdd).Play().SetEase(Ease.OutQuad).OnComplete(
+				spinBg.transform.DOLocalRotate(new Vector3(0,0,-1080-spinBg.transform.localEulerAngles.z - bonusIndex*45),6,RotateMode.LocalAxisAdd).Play().SetEase(Ease.OutQuad).OnComplete(
 					delegate()
 					{
 						light.SetActive(true);
@@ -95,15 +95,15 @@ public class PanelSpin : PanelBase {
 						textStopGold.SetActive(false);
 						textPlayOn.SetActive(true);
 						isSpining= false;
-						for(int i = 0; i<image1.Length; i++)
+						for(int i = 0; i<image.Length; i++)
 						{
-							image1[i].color = new Color(1f,1f,1f,1f);
+							image[i].color = new Color(1f,1f,1f,1f);
 						}
-						for(int j = 0; j<text1.Length; j++)
+						for(int j = 0; j<text.Length; j++)
 						{
-							text1[j].color = new Color(1f,1f,1f,1f);
+							text[j].color = new Color(1f,1f,1f,1f);
 						}
-						Bonus(index1);
+						Bonus(bonusIndex);
 					}
 				);
 				if(PlayerPrefs.GetFloat("Version") > 1.26f)
@@ -152,7 +152,7 @@ public class PanelSpin : PanelBase {
 					}
 					spinBg.transform.DOKill(false);
 					StartCoroutine(SotpPointer());
-					spinBg.transform.DOLocalRotate(new Vector3(0,0,-1080-spinBg.transform.localEulerAngles.z - index1*45),6,RotateMode.LocalAxisAdd).Play().SetEase(Ease.OutQuad).OnComplete(
+					spinBg.transform.DOLocalRotate(new Vector3(0,0,-1080-spinBg.transform.localEulerAngles.z - bonusIndex*45),6,RotateMode.LocalAxisAdd).Play().SetEase(Ease.OutQuad).OnComplete(
 						delegate()
 						{
 							clickMask.SetActive(false);
@@ -169,7 +169,7 @@ public class PanelSpin : PanelBase {
 							{
 								text[j].color = new Color(1f,1f,1f,1f);
 							}
-							Bonus(index1);
+							Bonus(bonusIndex);
 						}
 
 					);

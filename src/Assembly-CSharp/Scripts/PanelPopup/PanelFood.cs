@@ -101,10 +101,10 @@ public class PanelFood : PanelBase {
         AudioManager.instance.PlaySound(SoundName.ButtonClick);
         if (FishSlot.canClick[foodType] || DataManager.isTest) {
             AudioManager.instance.PlaySound(SoundName.ButtonClick);
-            int flag = FishSpawn.instance.GetHungerFishCount(foodType) > 0 ? 1 : 0;
+            int hungry = FishSpawn.instance.GetHungerFishCount(foodType) > 0 ? 1 : 0;
             //need silverCount
-            if ((DataManager.GetGoldCount() * 1000 + DataManager.GetGoldSilverCount()) >= buyPriceValue[foodType] * flag) {
-                DataManager.ChangeGoldSilverCount(-buyPriceValue[foodType] * flag);
+            if ((DataManager.GetGoldCount() * 1000 + DataManager.GetGoldSilverCount()) >= buyPriceValue[foodType] * hungry) {
+                DataManager.ChangeGoldSilverCount(-buyPriceValue[foodType] * hungry);
                 FishSpawn.instance.Feed(foodType, (foodType - 1) * 0.5f);
             } else {
                PanelManager.instance.EnterPanel(PanelType.GoldShop);
