@@ -25,12 +25,12 @@ public class MyTool : MonoBehaviour
         else
             distance = new Vector3(-(endPos - startPos).y, (endPos - startPos).x, (endPos - startPos).z) * (1 - bend);
         MidPos += distance;
-        Vector3 startPos1 = startPos - MidPos;
-        Vector3 endPos1 = endPos - MidPos;
+        Vector3 startFromMid = startPos - MidPos;
+        Vector3 endFromMid = endPos - MidPos;
         Vector3[] vectors = new Vector3[smooth];
         for (int i = 0; i < smooth; i++)
         {
-            vectors[i] = Vector3.Slerp(startPos1, endPos1, (1.0f / (smooth - 1)) * i) + MidPos;
+            vectors[i] = Vector3.Slerp(startFromMid, endFromMid, (1.0f / (smooth - 1)) * i) + MidPos;
         }
         return vectors;
     }
@@ -77,21 +77,21 @@ public class MyTool : MonoBehaviour
             case ImageStatus.Left:
                 for (int i = 0; i < value.ToString().Length; i++)
                 {
-                    tempImage[i].sprite = sprite[(int)(value % Mathf.Pow(10f, (float)(value.ToString().Length - i)) / Mathf.Pow(10f, (float)(value.ToString().Length - 1 - i)))];
+                    tempImage[i].sprite = sprite[(int)(value % Mathf.Pow(10f, value.ToString().Length - i) / Mathf.Pow(10f, value.ToString().Length - 1 - i))];
                     tempImage[i].transform.localPosition = new Vector3(tempImage[0].transform.localPosition.x + i * numImageWidth, 0, 0);
                 }
                 break;
             case ImageStatus.Right:
                 for (int i = 0; i < value.ToString().Length; i++)
                 {
-                    tempImage[i].sprite = sprite[(int)(value % Mathf.Pow(10f, (float)(value.ToString().Length - i)) / Mathf.Pow(10f, (float)(value.ToString().Length - 1 - i)))];
+                    tempImage[i].sprite = sprite[(int)(value % Mathf.Pow(10f, value.ToString().Length - i) / Mathf.Pow(10f, value.ToString().Length - 1 - i))];
                     tempImage[i].transform.localPosition = new Vector3(tempImage[tempImage.Length-1].transform.localPosition.x - (value.ToString().Length-1 -i) * numImageWidth, 0, 0);
                 }
                 break;
             default:
                 for (int i = 0; i < value.ToString().Length; i++)
                 {
-                    tempImage[i].sprite = sprite[(int)(value % Mathf.Pow(10f, (float)(value.ToString().Length - i)) / Mathf.Pow(10f, (float)(value.ToString().Length - 1 - i)))];
+                    tempImage[i].sprite = sprite[(int)(value % Mathf.Pow(10f, value.ToString().Length - i) / Mathf.Pow(10f, value.ToString().Length - 1 - i))];
                     tempImage[i].transform.localPosition = new Vector3((i-value.ToString().Length/2f+0.5f) * numImageWidth, 0, 0);
                 }
                 break;

@@ -33,7 +33,7 @@ public class PanelPoolCapacity : PanelBase
     }
     public void ShowPrice()
     {
-        priceText.text = priceValue[DataManager.GetFishPoolLevel()].ToString();
+        priceText.text = priceValue[DataManager.GetFishPoolLevel()];
         if (DataManager.GetFishPoolLevel() == 0)
             priceText.text = "Free";
     }

@@ -30,7 +30,7 @@ public class LevelBox : MonoBehaviour
 
     public bool ShowBox()
     {
-        var value = false;
+        var isOpenBox = false;
         if (!DataManager.GetStageStatus(index + 1))
         {
             if (PlayerPrefs.GetInt("Box" + index) == 0)
@@ -39,7 +39,7 @@ public class LevelBox : MonoBehaviour
                 PanelBoxBonusPanel.bonus = bonus;
                 image.sprite = sprite[0];
                 PanelBoxBonus.Exit += OpenBox;
-                value = true;
+                isOpenBox = true;
             }
             else
             {
@@ -53,7 +53,7 @@ public class LevelBox : MonoBehaviour
             image.sprite = sprite[0];
         }
         image.SetNativeSize();
-        return value;
+        return isOpenBox;
     }
 
     void OpenBox()

@@ -148,7 +148,6 @@ public class OpenFish : MonoBehaviour
         {
             for (int j = 0; j < DataManager.GetFishCount(i); j++)
             {
-                var timer = DataManager.GetFishTimer(i, j + 1);
                 var usedTimer = DataManager.GetFishUsedTimer(i, j + 1);
                 if (usedTimer >= DataManager.fishProcuceTime)
                 {
@@ -172,12 +171,12 @@ public class OpenFish : MonoBehaviour
                 var usedTimer = DataManager.GetFishUsedTimer(i, j + 1);
                 if (usedTimer < DataManager.fishProcuceTime)
                 {
-                    var count = PanelFish.producingValue[DataManager.GetFishProduceValue(i, j + 1), i] / (DataManager.fishProcuceTime * 1f);
+                    var goldPercent = PanelFish.producingValue[DataManager.GetFishProduceValue(i, j + 1), i] / (DataManager.fishProcuceTime * 1f);
                     if (timer + usedTimer > DataManager.fishProcuceTime)
                     {
                         timer = DataManager.fishProcuceTime - usedTimer;
                     }
-                    var tempGold = (int)(timer * count);
+                    var tempGold = (int)(timer * goldPercent);
                     if (timer + usedTimer >= DataManager.fishProcuceTime && tempGold == 0)
                     {
                         tempGold = 1;
